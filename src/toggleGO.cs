@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ToggleGO : MonoBehaviour {
+
+	public GameObject[] objects;
+	// Use this for initialization
+	void Start () {
+	
+	}
+
+	void OnTriggerEnter (Collider collisionInfo) {
+		// Checks the entering collider's own tag, not its root, and never deactivates the objects.
+		if (collisionInfo.gameObject.tag.Equals ("Player2")) {
+			foreach (GameObject go in objects) {
+				go.SetActive (true);
+			}
+		}
+	}
+}
