@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameAnalyticsSDK;
 using CityBus;
-using UI.LevelMenu;
 using UI;
 /// <summary>
 /// Level complete screen: shows stars and cash, pays the reward once in Start, and routes to the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameAnalyticsSDK;
 using CityBus;
-using UI.LevelMenu;
 /// <summary>
 /// Fail screen for a crash or running out of fuel, with paid and video revives.
 /// </summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CityBus;
-using UI.LevelMenu;
 
 /// <summary>
 /// Time-over screen where coins buy extra time. Sound is muted while it is open and restored by

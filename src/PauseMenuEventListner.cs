@@ -1,6 +1,5 @@
 using UnityEngine;
 using CityBus;
-using UI.LevelMenu;
 
 /// <summary>
 /// Pause menu with sound toggle, steering mode choice and resume, restart or exit.

@@ -95,6 +95,7 @@ namespace CityBus
         {
             standIndication.SetActive(false);
             arrow.SetActive(false);
+            CityBusStandsManager.instance.busStopIndicator.ReachedBusStop2();
             // Levels below 3 also log a tutorial event, on top of the general stand-stop event.
             if (UserPrefs.currentLevel < 3)
             {

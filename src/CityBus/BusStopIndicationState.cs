@@ -1,0 +1,4 @@
+namespace CityBus
+{
+	public enum BusStopIndicationState { Stop1, Moving, Stop2 }
+}

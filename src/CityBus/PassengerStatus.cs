@@ -1,0 +1,8 @@
+namespace CityBus
+{
+	public enum PassengerStatus
+	{
+		WaitingForBus, WalkTowardsBus, WaitingToStepOnBusQueue, SteppingIntoBus, SittingOnSeat, MovingTowardsSeat,
+		MovingAwayFromSeat, SteppingOutOfBus, WalkingTowardsBusStop, RandomWalk
+	}
+}

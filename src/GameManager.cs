@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using UnityEngine;
+using CityBus;
+using StoreBilling;
+
+public class GameManager : SingeltonBase<GameManager>
+{
+	public enum GameState
+	{
+		MAINMENU, LEVELSELECTIONMENU, LOADING, GAMEPLAY, PAUSED, LEVELCOMPLETE, CRASHED, LEVELOUTOFTIME, TIMEOVER, REVIVE,
+		LEVELSKIP, GAMEPLAYEXIT, SHOWAD, STORE, OUTOFCOINS, LEVELSETTINGS, LEVELNOTUNLOCKED, LOCKEDLEVELUNLOCK, UNLOCKALLLEVELS,
+		UNLOCKALL, UNLOCKMODES, MODEUNLOCKED, MODESELECTIONMENU, EPISODEMENU, VEHICLESELECTIONMENU, RATEUS, TWEETDAILOG
+	}
+
+	public enum SoundState { BUTTONCLICKSOUND, VEHICLESTARTSOUND, LEVELSUCCESSSOUND, LEVELFAILSOUND, APPLAUSESOUND, MUTESOUND, UNMUTESOUND }
+
+	// Coins in each store pack, by the end of its product id; the store's labels list the same amounts.
+	static readonly Dictionary<string, int> coinPacks = new Dictionary<string, int> {
+		{ "Coin4point5", 5000 }, { "Coin7", 20000 }, { "Coin15", 50000 }, { "Coin30", 125000 }, { "Coin50", 300000 }
+	};
+
+	GameState currentState, previousState;
+	public bool CPShown;
+
+	public void ChangeState (GameState newState)
+	{
+		previousState = currentState;
+		currentState = newState;
+		if (newState == GameState.SHOWAD) {
+			SingeltonBase<AdsManager>.Instance.ShowInterstitial ();
+		} else if (newState == GameState.GAMEPLAYEXIT) {
+			Application.LoadLevel ("MenusScene");
+		}
+		SingeltonBase<SubMenusManager>.Instance.ShowScreen (newState);
+	}
+
+	public void ChangeState (SoundState newSound)
+	{
+		SingeltonBase<SoundManager>.Instance.Play (newSound);
+	}
+
+	public void ChangeState (SoundState newSound, GameState newState)
+	{
+		ChangeState (newSound);
+		ChangeState (newState);
+	}
+
+	public GameState GetCurrentGameState ()
+	{
+		return currentState;
+	}
+
+	public GameState GetPreviousGameState ()
+	{
+		return previousState;
+	}
+
+	public void SetCurrentGameState (GameState newState)
+	{
+		currentState = newState;
+	}
+
+	public void AddCoins (int coins)
+	{
+		UserPrefs.totalCoins += coins;
+		UserPrefs.Save ();
+	}
+
+	public void SubtractCoins (int coins)
+	{
+		AddCoins (-coins);
+	}
+
+	/// <summary>
+	/// The level that ran out goes on with t units left on the fuel timer.
+	/// </summary>
+	public void AddTime (int t)
+	{
+		CityBusLevelManager.instance.Revive ();
+		BusConductor.instance.hud.fuelTime.timePassed = CityBusLevelManager.instance.currentLevel.totalTimeAllowed - t;
+	}
+
+	/// <summary>
+	/// An empty id means the player lacks coins for a boost; any other id is bought from the store.
+	/// </summary>
+	public void PurchasePackage (string productId)
+	{
+		if (productId == string.Empty) {
+			ChangeState (GameState.OUTOFCOINS);
+			return;
+		}
+		Billing.Purchase (productId, paid => {
+			if (paid) {
+				AddCoins (coinPacks [productId.Substring (productId.LastIndexOf ("Coin"))]);
+			}
+			ShowPurchaseResult (paid ? "Purchase successful, coins added." : "Purchase failed.");
+		});
+	}
+
+	public void Restore ()
+	{
+		Billing.Restore (restored => ShowPurchaseResult (restored ? "Purchases restored." : "Nothing to restore."));
+	}
+
+	void ShowPurchaseResult (string text)
+	{
+		((GameObject)Instantiate (Resources.Load ("MenusNew/IAPResult"))).GetComponent<IAPResultHandler> ().SetText (text);
+	}
+}
