@@ -132,19 +132,19 @@ namespace UnityEngine
 	// Silent: only what plays is tracked
 	public class AudioSource : Behaviour
 	{
-		float vol = 1, start;
+		float vol = 1, start, shot;
 		bool playing;
 		public AudioClip clip;
 		public bool mute, loop, playOnAwake = true;
 		public float pitch = 1;
 		public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
-		public bool isPlaying => playing && clip && (loop || Time.realtimeSinceStartup - start < clip.length / Math.Abs(pitch));
+		public bool isPlaying => playing && clip && (loop || Time.realtimeSinceStartup - start < clip.length / Math.Abs(pitch)) || Time.realtimeSinceStartup < shot;
 		public float time => isPlaying ? Time.realtimeSinceStartup - start : 0;
 		public void Play() { playing = true; start = Time.realtimeSinceStartup; }
-		public void Stop() => playing = false;
+		public void Stop() { playing = false; shot = 0; }
 		public void Pause() => playing = false;
 		public void UnPause() => playing = true;
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { if (clip) shot = Math.Max(shot, Time.realtimeSinceStartup + clip.length); }
 	}
 
 	public class Canvas : Behaviour { public int sortingOrder; }

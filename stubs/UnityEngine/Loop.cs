@@ -257,6 +257,7 @@ namespace UnityEngine
 		{
 			pend = null;
 			foreach (var g in all.ToArray()) if (!g.dead && g.transform.parent == null) Kill(g);
+			foreach (var g in all) { g.dead = true; g.comps.ForEach(c => c.dead = true); }
 			all.Clear(); comps.Clear(); cos.Clear(); invs.Clear(); doomed.Clear(); scenes.Clear(); defs.Clear(); prefabs.Clear(); Physics.touching.Clear();
 			level = frame = 0; next = -1; op = null; time = real = fixedTime = levelTime = acc = dt = 0; inFixed = down = up = held = false;
 			queued.Clear(); keys.Clear(); prevKeys.Clear();
