@@ -114,7 +114,7 @@ public static class GameplayScene
 		bus.Add<EVP.VehicleAudio>();
 		Go("EngineSound", bus).Add<AudioSource>();
 		conductor.arrow = Go("BusArrow", bus).At(0, 4, 2);
-		conductor.arrow.Add<LookAtTarget>();
+		conductor.arrow.Add<LookAtTarget>().target = spawn.transform;
 		conductor.doorHandler = Go("Door", bus).At(1.4f, 0, 4.5f).Add<DoorHandler>();
 		conductor.BusStructure = Go("BusStructure", bus).Add<TweenPosition>();
 		conductor.BusStructure.to = new Vector3(0, -0.15f, 0);
@@ -141,7 +141,7 @@ public static class GameplayScene
 		GameObject rig = Go("CameraRig");
 		RCC_Camera rcc = rig.Add<RCC_Camera>();
 		rcc.playerCar = bus.transform;
-		GameObject cam = Go("Main Camera", Go("CameraPivot", rig), true, "MainCamera");
+		GameObject cam = Go("MainCamera", Go("CameraPivot", rig), true, "MainCamera");
 		cam.Add<Camera>();
 		cam.Add<ShakeCamera>().shake_intensity = 0;
 		Go("Rain", cam, false);
@@ -154,13 +154,20 @@ public static class GameplayScene
 		GameObject mapCam = Go("MapCamera", null, true, "MapCamera").At(0, 100, 0, 0, 90);
 		Camera mapCamera = mapCam.Add<Camera>();
 		mapCamera.orthographicSize = 100;
-		mapCam.Add<MapHandler>().isCamera = true;
 		GameObject playerMarker = Go("PlayerMarker").At(0, 90, 0);
-		playerMarker.Add<MeshRenderer>();
-		playerMarker.Add<MapHandler>().isPlayer = true;
 		GameObject signalMarker = Go("SignalMarker").At(0, 90, 150);
-		signalMarker.Add<MeshRenderer>();
-		signalMarker.Add<MapHandler>();
+		foreach (GameObject g in new[] { mapCam, playerMarker, signalMarker })
+		{
+			if (g != mapCam)
+			{
+				g.Add<MeshRenderer>();
+			}
+			MapHandler map = g.Add<MapHandler>();
+			map.isCamera = g == mapCam;
+			map.isPlayer = g == playerMarker;
+			map.mapCamera = mapCamera;
+			map.target = body.transform;
+		}
 		GameObject standMarker = Go("StandMarker").At(0, 90, 100);
 		standMarker.Add<MeshRenderer>();
 		Go("MapSignalManager").Add<MapSignalManager>().busStandMarker = standMarker.transform;

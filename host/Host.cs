@@ -148,8 +148,10 @@ public static class Host
 				continue;
 			}
 			UILabel l = g.GetComponent<UILabel>();
+			UnityEngine.UI.Text t = g.GetComponent<UnityEngine.UI.Text>();
 			UISprite s = g.GetComponent<UISprite>();
-			string text = l != null && l.enabled && !string.IsNullOrEmpty(l.text) ? " \"" + l.text + "\"" : "";
+			string shown = l != null && l.enabled ? l.text : t != null ? t.text : null;
+			string text = !string.IsNullOrEmpty(shown) ? " \"" + shown + "\"" : "";
 			string sprite = s != null && s.enabled && !string.IsNullOrEmpty(s.spriteName) ? " [" + s.spriteName + "]" : "";
 			if (text != "" || sprite != "" || g.GetComponent<UIPanel>() != null || g.GetComponent<UIButton>() != null)
 			{
@@ -202,7 +204,7 @@ public static class Host
 				{
 					Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
 					object v = f.GetValue(c);
-					if ((v != null && !(v is Array && ((Array)v).Length == 0)) || f.IsNotSerialized || f.IsDefined(typeof(HideInInspector), true)
+					if ((v != null && !(v is Array && ((Array)v).Length == 0)) || f.IsDefined(typeof(HideInInspector), true)
 						|| t.IsAbstract || !(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
 					{
 						continue;

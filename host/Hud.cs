@@ -90,9 +90,10 @@ public static class Hud
 		Buttons(hud, hud.touchControls, true, "leftSteerBtn rightSteerBtn");
 		Button("AccelerateBtn", hud.touchControls);
 		Button("BrakeBtn", hud.touchControls);
-		Buttons(hud, controls, true, "btnFwdDrive btnRwdDrive btnleftIndiOn btnleftIndiOff btnrightIndiOn btnrightIndiOff btnHazardON btnHazardOFF"
-			+ " btnFwdDriveON btnFwdDriveOFF btnRwdDriveON btnRwdDriveOFF btnseatBeltOn btnseatBeltOff sportsModeOnBtn sportsModeOffBtn"
-			+ " btnengineOn btnengineOff horn btnwiperOn btnwiperOff btnDoorOn btnDoorOff btnhazardOn btnhazardOff respawnBtn");
+		Buttons(hud, controls, true, "btnFwdDrive btnleftIndiOff btnrightIndiOff btnHazardOFF btnFwdDriveON btnRwdDriveOFF btnseatBeltOff"
+			+ " sportsModeOffBtn btnengineOn horn btnwiperOff btnDoorOff btnhazardOff respawnBtn");
+		Buttons(hud, controls, false, "btnRwdDrive btnleftIndiOn btnrightIndiOn btnHazardON btnFwdDriveOFF btnRwdDriveON btnseatBeltOn"
+			+ " sportsModeOnBtn btnengineOff btnwiperOn btnDoorOn btnhazardOn");
 		foreach (GameObject b in new[] { hud.btnseatBeltOff, hud.btnleftIndiOff, hud.btnrightIndiOff, hud.btnengineOff, hud.respawnBtn })
 		{
 			b.Add<TweenScale>().enabled = false;

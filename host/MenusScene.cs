@@ -21,7 +21,8 @@ public static class MenusScene
 		}
 		if (GameObject.Find("SubMenusManager") == null)
 		{
-			Go("SubMenusManager").Add<SubMenusManager>();
+			GameObject screens = Go("SubMenusManager");
+			screens.Add<SubMenusManager>().background = Sprite("Background", screens, "backdrop", false).gameObject;
 		}
 		if (GameObject.Find("AdsManager") == null)
 		{
@@ -31,7 +32,7 @@ public static class MenusScene
 		{
 			Go("GAManager").Add<GAManager>();
 		}
-		GameObject cam = Go("Main Camera", null, true, "MainCamera").At(0, 2, -8, 0, 5);
+		GameObject cam = Go("MainCamera", null, true, "MainCamera").At(0, 2, -8, 0, 5);
 		cam.Add<Camera>();
 		Go("SocialManager").Add<Prime31.SocialManager>();
 		GameObject ui = Go("UI Root");
