@@ -15,6 +15,7 @@ public static class Host
 		EngineHost.Reset();
 		System.IO.Directory.CreateDirectory(dataFolder);
 		EngineHost.DataFolder = dataFolder;
+		UserPrefs.Load();
 		EngineHost.RegisterScene("MenusScene", Scene(MenusScene.Build));
 		EngineHost.RegisterScene(GameplayScene.Name, Scene(GameplayScene.Build));
 		Prefabs.Register();
@@ -42,7 +43,11 @@ public static class Host
 				}
 				if (a.Length > 3)
 				{
-					target.SendMessage(a[2], Arg(string.Join(" ", a.Skip(3))));
+					// The argument takes the type of the handler's parameter (a number typed for a float, say).
+					object arg = Arg(string.Join(" ", a.Skip(3)));
+					Type p = target.GetComponents<MonoBehaviour>().SelectMany(c => c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+						.Where(m => m.Name == a[2] && m.GetParameters().Length == 1).Select(m => m.GetParameters()[0].ParameterType).FirstOrDefault();
+					target.SendMessage(a[2], p != null && (p.IsPrimitive || p == typeof(string)) ? Convert.ChangeType(arg, p, CultureInfo.InvariantCulture) : arg);
 				}
 				else
 				{

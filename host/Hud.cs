@@ -34,7 +34,7 @@ public static class Hud
 		hud.parkStraightPopUp = Label("parkStraightPopUp", go, "Park the bus straight!");
 		hud.parkStraightPopUp.enabled = false;
 		hud.sadFace = Sprite("sadFace", go, "sad-face", false).gameObject;
-		hud.beltOn = Sprite("beltOn", go, "belt-on").gameObject;
+		hud.beltOn = Sprite("beltOn", go, "belt-on", false).gameObject;
 		hud.beltOff = Sprite("beltOff", go, "belt-off").gameObject;
 		foreach (string n in new[] { "gearLabel", "rpmLabel", "h", "d", "r" })
 		{

@@ -35,7 +35,7 @@ public static class MenusScene
 		GameObject cam = Go("MainCamera", null, true, "MainCamera").At(0, 2, -8, 0, 5);
 		cam.Add<Camera>();
 		Go("SocialManager").Add<Prime31.SocialManager>();
-		GameObject ui = Go("UI Root");
+		GameObject ui = Go("UIRoot");
 		ui.Add<ScreenResolutionHandler>();
 
 		GameObject main = Go("MainMenu", ui);
