@@ -144,13 +144,6 @@ public class iTween : MonoBehaviour
 			return;
 		}
 		GameObject target = args.ContainsKey(key + "target") ? (GameObject)args[key + "target"] : gameObject;
-		if (value == null)
-		{
-			target.SendMessage((string)args[key]);
-		}
-		else
-		{
-			target.SendMessage((string)args[key], value);
-		}
+		target.SendMessage((string)args[key], value);
 	}
 }
