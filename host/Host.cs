@@ -19,7 +19,9 @@ public static class Host
 		EngineHost.RegisterScene("MenusScene", Scene(MenusScene.Build));
 		EngineHost.RegisterScene(GameplayScene.Name, Scene(GameplayScene.Build));
 		Prefabs.Register();
+		// The first frame loads the scene, the second runs its Start and Update.
 		Application.LoadLevel("MenusScene");
+		EngineHost.Step();
 		EngineHost.Step();
 	}
 

@@ -133,7 +133,7 @@ public static class Prefabs
 		{
 			NewEpisodeUnlocked n;
 			GameObject g = Panel("NewEpisodePopup", "New Episode Unlocked", out n);
-			n.lblEpisodeName = Label("lblEpisodeName", g, "Episode " + UserPrefs.unlockedEpisodeNumber);
+			n.lblEpisodeName = Label("lblEpisodeName", g, "A new episode");
 			return g;
 		});
 		Reg("MenusNew/NewVehicleUnlocked", () =>
