@@ -19,7 +19,7 @@ public class Fuel_Time : MonoBehaviour
 		float timeLeft = Mathf.Max (totalTime - timePassed, 0f);
 		HUDMenuEventListner hud = BusConductor.instance.hud;
 		hud.fuelBar.fillAmount = timeLeft / totalTime;
-		hud.timerLabel.text = ((int)timeLeft).ToString ();
+		hud.timerLabel.text = Mathf.CeilToInt (timeLeft).ToString ();
 		if (timeLeft <= 0f) {
 			enabled = false;
 			CityBusLevelManager.instance.LevelFail ();
