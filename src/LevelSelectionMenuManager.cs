@@ -22,8 +22,7 @@ public class LevelSelectionMenuManager : MonoBehaviour {
 		}
 
 		if (!UserPrefs.qualitySet) {
-			// Picks a default quality tier from device memory in MB; exactly 2000 MB matches no
-			// branch and falls to tier 1.
+			// Picks a default quality tier from device memory in MB.
 			if(SystemInfo.systemMemorySize < 500)
 			{
 				UserPrefs.qualityLevel=1;
@@ -31,7 +30,7 @@ public class LevelSelectionMenuManager : MonoBehaviour {
 				UserPrefs.qualityLevel=2;
 			}else if(SystemInfo.systemMemorySize < 2000){
 				UserPrefs.qualityLevel=3;
-			}else if(SystemInfo.systemMemorySize > 2000){
+			}else if(SystemInfo.systemMemorySize >= 2000){
 				UserPrefs.qualityLevel=4;
 			}else
 			{

@@ -128,7 +128,7 @@ namespace CityBus{
 			BusConductor.instance.hud.target.GetComponent<Rigidbody> ().isKinematic = true;
 			SubMenusManager.Instance.DisableHud ();
 
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.LEVELFAILSOUND,GameManager.GameState.LEVELOUTOFTIME);
+			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.LEVELFAILSOUND,GameManager.GameState.TIMEOVER);
 		}
 		public void LevelFail ()
 		{
