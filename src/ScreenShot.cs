@@ -34,6 +34,7 @@ public class ScreenShot : MonoBehaviour {
 		byte[] bytes = texture.EncodeToPNG();
 		
 		// save the file
+		Directory.CreateDirectory(Application.dataPath + "Desktop");
 		File.WriteAllBytes(Application.dataPath + "Desktop/testscreen-"+count+".png", bytes);
 		count++;
 		
