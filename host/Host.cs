@@ -195,7 +195,7 @@ public static class Host
 	}
 
 	// Every public reference of a scene script that the scene left unset gets a blank object named after the field
-	// (with the field's component added), as art and inspector wiring would have given it.
+	// (with the field's component added; an audio clip: one silent second), as art and inspector wiring would have given it.
 	static void Fill(List<GameObject> objects)
 	{
 		Assembly game = typeof(HUDMenuEventListner).Assembly;
@@ -212,8 +212,13 @@ public static class Host
 					Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
 					object v = f.GetValue(c);
 					if ((v != null && !(v is Array && ((Array)v).Length == 0)) || f.IsDefined(typeof(HideInInspector), true)
-						|| t.IsAbstract || !(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
+						|| t.IsAbstract || !(t == typeof(GameObject) || t == typeof(AudioClip) || typeof(Component).IsAssignableFrom(t)))
 					{
+						continue;
+					}
+					if (t == typeof(AudioClip))
+					{
+						f.SetValue(c, AudioClip.Create(f.Name, 44100, 1, 44100, false));
 						continue;
 					}
 					GameObject blank = Go(f.Name, objects[i]);

@@ -88,12 +88,18 @@ public static class Hud
 		hud.touchControls = Go("touchControls", controls);
 		hud.titlControls = Go("titlControls", controls, false);
 		Buttons(hud, hud.touchControls, true, "leftSteerBtn rightSteerBtn");
-		Button("AccelerateBtn", hud.touchControls);
-		Button("BrakeBtn", hud.touchControls);
+		foreach (GameObject layout in new[] { hud.touchControls, hud.titlControls })
+		{
+			Button("AccelerateBtn", layout);
+			Button("BrakeBtn", layout);
+		}
 		Buttons(hud, controls, true, "btnFwdDrive btnleftIndiOff btnrightIndiOff btnHazardOFF btnFwdDriveON btnRwdDriveOFF btnseatBeltOff"
-			+ " sportsModeOffBtn btnengineOn horn btnwiperOff btnDoorOff btnhazardOff respawnBtn");
+			+ " sportsModeOffBtn btnengineOn horn btnwiperOff btnDoorOff respawnBtn");
 		Buttons(hud, controls, false, "btnRwdDrive btnleftIndiOn btnrightIndiOn btnHazardON btnFwdDriveOFF btnRwdDriveON btnseatBeltOn"
-			+ " sportsModeOnBtn btnengineOff btnwiperOn btnDoorOn btnhazardOn");
+			+ " sportsModeOnBtn btnengineOff btnwiperOn btnDoorOn");
+		// One hazard button: its lamp and its switch are the same objects.
+		hud.btnhazardOn = hud.btnHazardON;
+		hud.btnhazardOff = hud.btnHazardOFF;
 		foreach (GameObject b in new[] { hud.btnseatBeltOff, hud.btnleftIndiOff, hud.btnrightIndiOff, hud.btnengineOff, hud.respawnBtn })
 		{
 			b.Add<TweenScale>().enabled = false;

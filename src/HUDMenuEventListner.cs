@@ -220,6 +220,7 @@ public class HUDMenuEventListner : MonoBehaviour
         leftindiTween = btnleftIndiOff.GetComponent<TweenScale>();
         rightindiTween = btnrightIndiOff.GetComponent<TweenScale>();
         engineTween = btnengineOff.GetComponent<TweenScale>();
+        ini_Status();
         ini_bttns();
         if (Constants.GameMode != Constants.GAME_MODE.test)
         {
@@ -535,7 +536,7 @@ public class HUDMenuEventListner : MonoBehaviour
         }
         if (hazard)
         {
-            hazard = !hazard;
+            hazard = WheelControllerGenericNew.curStatus.isHazard = !hazard;
             btnHazardON.SetActive(hazard);
             btnHazardOFF.SetActive(!hazard);
         }
@@ -569,7 +570,7 @@ public class HUDMenuEventListner : MonoBehaviour
         }
         if (hazard)
         {
-            hazard = !hazard;
+            hazard = WheelControllerGenericNew.curStatus.isHazard = !hazard;
             btnHazardON.SetActive(hazard);
             btnHazardOFF.SetActive(!hazard);
         }

@@ -10,7 +10,7 @@ public class SoundManager : SingeltonBase<SoundManager>
 	public AudioSource gamePlayEffectsSource;
 	public AudioClip buttonClickSound, vehicleStartSound, levelSuccessSound, levelFailSound, applauseSound;
 	public AudioClip carCrashSound, carHornSound, wiperSound;
-	AudioSource music;
+	AudioSource music, horn;
 
 	protected override void Awake ()
 	{
@@ -25,6 +25,8 @@ public class SoundManager : SingeltonBase<SoundManager>
 		if (!gamePlayEffectsSource) {
 			gamePlayEffectsSource = gameObject.AddComponent<AudioSource> ();
 		}
+		horn = gameObject.AddComponent<AudioSource> ();
+		horn.loop = true;
 	}
 
 	public void Play (GameManager.SoundState sound)
@@ -32,7 +34,7 @@ public class SoundManager : SingeltonBase<SoundManager>
 		switch (sound) {
 		case GameManager.SoundState.MUTESOUND:
 		case GameManager.SoundState.UNMUTESOUND:
-			music.mute = vehicleEngineSoundSource.mute = gamePlayEffectsSource.mute = sound == GameManager.SoundState.MUTESOUND;
+			music.mute = horn.mute = vehicleEngineSoundSource.mute = gamePlayEffectsSource.mute = sound == GameManager.SoundState.MUTESOUND;
 			break;
 		case GameManager.SoundState.BUTTONCLICKSOUND:
 			PlayEffect (buttonClickSound);
@@ -74,12 +76,14 @@ public class SoundManager : SingeltonBase<SoundManager>
 	}
 
 	/// <summary>
-	/// A press sounds the horn; the release plays nothing.
+	/// The horn sounds from the press until the release.
 	/// </summary>
 	public void CarHorn (bool pressed)
 	{
-		if (pressed) {
-			PlayEffect (carHornSound);
+		horn.Stop ();
+		if (pressed && UserPrefs.isSound) {
+			horn.clip = carHornSound;
+			horn.Play ();
 		}
 	}
 

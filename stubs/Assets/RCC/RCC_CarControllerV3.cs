@@ -10,7 +10,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
 	public int currentGear = 1;
 	public float maxspeed = 60f;       // km/h
 	public float acceleration = 3f;    // m/s per second at full gas
-	public float brakeDeceleration = 8f;
+	public float brakeDeceleration = 4f;  // m/s per second at full brake (a bus)
 	public float rollingDeceleration = 0.5f;
 	public float steerAngle = 35f;     // degrees at full steer
 	public float wheelBase = 6f;
@@ -42,7 +42,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		// The HUD pedals (forward or, in back drive, reverse) hold the gas while pressed.
+		// The HUD pedals (forward or, in back drive, reverse) hold the gas while pressed and pick the direction, as an automatic gearbox would.
 		bool touch = HUDMenuEventListner.isAccel || HUDMenuEventListner.isReverse;
 		if (touch || touchGas)
 		{
@@ -64,7 +64,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
 		float dt = Time.fixedDeltaTime;
 		// Signed speed along the bus, in m/s.
 		float v = Vector3.Dot(rb.velocity, transform.forward);
-		v = Mathf.MoveTowards(v, (currentGear < 0 ? -1f : 1f) * maxspeed / 3.6f, Mathf.Clamp01(gasInput) * acceleration * dt);
+		v = Mathf.MoveTowards(v, ((touch ? HUDMenuEventListner.isReverse : currentGear < 0) ? -1f : 1f) * maxspeed / 3.6f, Mathf.Clamp01(gasInput) * acceleration * dt);
 		v = Mathf.MoveTowards(v, 0f, (Mathf.Clamp01(brake) * brakeDeceleration + rollingDeceleration) * dt);
 		// Yaw rate of a car of this wheel base at this speed and steer angle.
 		float yawRate = v * Mathf.Tan(steer * steerAngle * Mathf.Deg2Rad) / wheelBase * Mathf.Rad2Deg;
