@@ -276,13 +276,13 @@ public class BusConductor : MonoBehaviour
 
 	void MakeACallToLeaveBus ()
 	{
-		// Computes a squared call distance that is not used here; every registered person is
-		// queued when any arrivals are due.
+		// Computes a squared call distance that is not used here; every rider seated on the bus
+		// is queued when any arrivals are due.
 		var callDistance = CityConstants.callDistance_BusConductor;
 		callDistance *= callDistance;
 		var noOfPassengersToArrive = CityBusLevelManager.instance.GetNoOfPassengersToArrive ();
 		for (int i = 0; i < allPersons.Count; i++) {
-			if (noOfPassengersToArrive > 0) {
+			if (noOfPassengersToArrive > 0 && allPersons [i].passengerStatus == PassengerStatus.SittingOnSeat) {
 				RegisterPersonToLeaveBus (allPersons [i]);
 			}
 		}
