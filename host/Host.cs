@@ -10,11 +10,35 @@ using Object = UnityEngine.Object;
 
 public static class Host
 {
+	static Dictionary<FieldInfo, object> firstValues;
+
+	static object Fresh(object value)
+	{
+		return value is Array array ? array.Clone() : value is System.Collections.IList list ? Activator.CreateInstance(list.GetType(), list) : value;
+	}
+
 	public static void Start(string dataFolder)
 	{
 		EngineHost.Reset();
 		System.IO.Directory.CreateDirectory(dataFolder);
 		EngineHost.DataFolder = dataFolder;
+		// Each start is a fresh program: the game's static fields begin as they were first set.
+		if (firstValues == null)
+		{
+			firstValues = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(UserPrefs).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			{
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly))
+				{
+					firstValues[f] = Fresh(f.GetValue(null));
+				}
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> first in firstValues)
+		{
+			first.Key.SetValue(null, Fresh(first.Value));
+		}
 		UserPrefs.Load();
 		EngineHost.RegisterScene("MenusScene", Scene(MenusScene.Build));
 		EngineHost.RegisterScene(GameplayScene.Name, Scene(GameplayScene.Build));

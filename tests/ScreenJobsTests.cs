@@ -138,7 +138,7 @@ public class ScreenJobsTests
 	{
 		StartLevel(1000);
 		Assert.Contains("\nOutOfTimeMenu\n", Do("tap CityBusLevelManager OutofTime", "show"));
-		Assert.Equal(GameManager.GameState.LEVELOUTOFTIME, State());
+		Assert.Equal(GameManager.GameState.TIMEOVER, State());
 		Assert.False(UserPrefs.isSound);
 		string bought = Do("tap OutOfTimeMenu btnFuel50Clicked", "show");
 		Assert.StartsWith("state GAMEPLAY coins 700", bought);
