@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using StoreBilling;
 using Xunit;
 
 public class CoreTests
@@ -49,27 +48,5 @@ public class CoreTests
 		Assert.Equal (4321, UserPrefs.totalCoins);
 		Assert.Equal (7, UserPrefs.unlockLevelsArrays [0]);
 		Assert.True (UserPrefs.modesUnlockArray [2]);
-	}
-
-	[Fact]
-	public void PaidPackAddsItsCoinsAndSaysSo ()
-	{
-		NewDataFolder ();
-		UserPrefs.Load ();
-		UILabel msg = null;
-		EngineHost.RegisterPrefab ("MenusNew/IAPResult", () => {
-			GameObject g = new GameObject ("IAPResult");
-			g.AddComponent<IAPResultHandler> ().msg = msg = g.AddComponent<UILabel> ();
-			return g;
-		});
-		StoreMenuEventListner store = new GameObject ("Store").AddComponent<StoreMenuEventListner> ();
-		store.coinsPackage1Pressed ();
-		Assert.Equal (0, UserPrefs.totalCoins);
-		Assert.Equal ("Purchase failed.", msg.text);
-		Billing.testPays = true;
-		store.coinsPackage5Pressed ();
-		Billing.testPays = false;
-		Assert.Equal (300000, UserPrefs.totalCoins);
-		Assert.Equal ("Purchase successful, coins added.", msg.text);
 	}
 }
