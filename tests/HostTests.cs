@@ -17,7 +17,7 @@ public class HostTests
 		Assert.Equal("", Host.Do("tap 1 OnClick"));
 		Assert.Equal("", Host.Do("wait 10"));
 		string hud = Host.Do("show");
-		Assert.StartsWith("state GAMEPLAY coins 0 level 1 scene Bus Hill Driving_05", hud);
+		Assert.StartsWith("state GAMEPLAY coins 0 level 1 scene " + GameplayScene.Name, hud);
 		Assert.Contains("\nHUD\n", hud);
 		Assert.Contains("\nstop2Label \"Central\"", hud);
 		Assert.DoesNotContain("Loading", hud);

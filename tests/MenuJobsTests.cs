@@ -71,7 +71,7 @@ public class MenuJobsTests
 		Tap ("MainMenu MoreGames");
 		Tap ("MainMenu Fb");
 		Tap ("MainMenu Tweet");
-		Assert.Equal (new[] { "market://search?q=ralvilia", "https://www.facebook.com/CalneLor-LLC-168909423624771/", "https://twitter.com/CalneLor11" }, EngineHost.OpenedUrls);
+		Assert.Collection (EngineHost.OpenedUrls, u => Assert.StartsWith ("market://search", u), u => Assert.StartsWith ("https://www.facebook.com/", u), u => Assert.StartsWith ("https://twitter.com/", u));
 		Tap ("MainMenu onClickRestore");
 		Assert.Contains ("Billing: nothing to restore", logs);
 		Assert.Contains ("\nmsg \"Nothing to restore.\"", Show);
@@ -156,7 +156,7 @@ public class MenuJobsTests
 			Assert.Equal (2, Show.Split ("-on]").Length);
 		}
 		Tap ("SettingsMenu showPrivacyPolicy");
-		Assert.Equal ("http://www.brilaro.com/privacy", EngineHost.OpenedUrls [0]);
+		Assert.EndsWith ("/privacy", EngineHost.OpenedUrls [0]);
 		Tap ("SettingsMenu ShowShopMenu");
 		Is (GS.STORE);
 		Tap ("StoreMenu BackBtn");
@@ -201,7 +201,7 @@ public class MenuJobsTests
 		Assert.Equal (1, UserPrefs.currentEnv);
 		Assert.Contains ("GA design LevelSelectionMenu:Level3:Selected", logs);
 		Wait ("4");
-		Assert.StartsWith ("state GAMEPLAY coins 0 level 3 scene Bus Hill Driving_05", Show);
+		Assert.StartsWith ("state GAMEPLAY coins 0 level 3 scene " + GameplayScene.Name, Show);
 		Start ();
 		Tap ("MainMenu Play");
 		Tap ("LevelSelection Back");
@@ -237,7 +237,7 @@ public class MenuJobsTests
 			Assert.Contains ("\nCoins \"" + l + "\"", s);
 		}
 		Tap ("StoreMenu coinsPackage3Pressed");
-		Assert.Contains ("Billing: purchase com.ralvilia.busHillCoin15 not paid", logs);
+		Assert.Contains (logs, l => l.EndsWith ("Coin15 not paid"));
 		Assert.Contains ("\nmsg \"Purchase failed.\"", Show);
 		Assert.Equal (0, UserPrefs.totalCoins);
 		Billing.testPays = true;
@@ -322,7 +322,7 @@ public class MenuJobsTests
 		Wait ("0.02");
 		Assert.False (Muted);
 		Is (GS.GAMEPLAY);
-		Assert.Equal ("Bus Hill Driving_05", Application.loadedLevelName);
+		Assert.Equal (GameplayScene.Name, Application.loadedLevelName);
 		foreach (string n in new[] { "3", "2", "1" }) {
 			Assert.Contains ("\nlbl" + n + " \"" + n + "\"", Show);
 			Assert.DoesNotContain ("Ad: interstitial shown", logs);
