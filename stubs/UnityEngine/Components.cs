@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Camera, renderers, Material, Texture2D (real PNG encoding), Animator, audio, Canvas, ScriptableObject, UI.Text
+// Stand-in for Unity's engine: Camera, renderers, Material, Texture2D (real PNG encoding), Animator, audio, Canvas, UI.Text
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,10 +10,8 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
-		public float aspect => (float)Screen.width / Screen.height;
+		public float orthographicSize = 5, fieldOfView = 60;
+		float aspect => (float)Screen.width / Screen.height;
 		public static Camera main => Loop.comps.OfType<Camera>().FirstOrDefault(c => c.enabled && c.go.CompareTag("MainCamera") && c.go.activeInHierarchy);
 		float Half => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
 		public Vector3 WorldToViewportPoint(Vector3 p)
@@ -21,13 +19,6 @@ namespace UnityEngine
 			var v = Quaternion.Inverse(transform.rotation) * (p - transform.position); float h = Half * (orthographic ? 1 : v.z);
 			return new Vector3(0.5f + v.x / (h * aspect) / 2, 0.5f + v.y / h / 2, v.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 p)
-		{
-			float h = Half * (orthographic ? 1 : p.z);
-			return transform.position + transform.rotation * new Vector3((p.x - 0.5f) * 2 * h * aspect, (p.y - 0.5f) * 2 * h, p.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
-		public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
 	}
 
 	public class Renderer : Component
@@ -36,49 +27,36 @@ namespace UnityEngine
 		Material[] mats = new Material[0];
 		bool own;
 		Material[] Own() { if (!own) { mats = mats.Select(m => m ? (Material)Object.Instantiate(m) : m).ToArray(); own = true; } return mats; }
-		public Material sharedMaterial { get => mats.FirstOrDefault(); set => mats = new[] { value }; }
-		public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
-		public Material material { get => Own().FirstOrDefault(); set { mats = new[] { value }; own = true; } }
 		public Material[] materials { get => (Material[])Own().Clone(); set { mats = (Material[])value.Clone(); own = true; } }
 		internal override void Cloned() { own = false; }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 
 	public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
 	public class Material : Object
 	{
-		public Color color = Color.white;
-		public Texture mainTexture;
 		public Shader shader;
 		public Material(Shader shader) { this.shader = shader; name = shader ? shader.name : ""; }
-		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
-	public class Texture : Object
-	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-	}
-	public class Texture2D : Texture
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public class Texture2D : Object
 	{
 		Color[] px;
-		public TextureFormat format;
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		int width, height;
+		TextureFormat format;
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; px = new Color[width * height]; }
-		public Color GetPixel(int x, int y) => px[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) px[y * width + x] = c; }
+		void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) px[y * width + x] = c; }
 		// The screen is blank: the pixels read are black
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			for (int y = 0; y < (int)source.height; y++) for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.black);
 		}
-		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
+		public void Apply() { }
 		internal override void Cloned() { px = (Color[])px.Clone(); }
 		public byte[] EncodeToPNG()
 		{
-			bool rgb = format == TextureFormat.RGB24 || format == TextureFormat.RGB565; int n = rgb ? 3 : 4;
+			bool rgb = format == TextureFormat.RGB24; int n = rgb ? 3 : 4;
 			var raw = new MemoryStream();
 			using (var z = new ZLibStream(raw, CompressionLevel.Optimal, true))
 				for (int y = height - 1; y >= 0; y--)
@@ -106,28 +84,17 @@ namespace UnityEngine
 	// Parameters are kept; while "walk" is set the physics step moves the transform forward (the art's root motion)
 	public class Animator : Behaviour
 	{
-		Dictionary<string, object> p = new Dictionary<string, object>();
-		public float speed = 1;
-		public bool applyRootMotion;
-		internal string state;
-		T Get<T>(string n) => p.TryGetValue(n, out var v) && v is T t ? t : default;
+		Dictionary<string, bool> p = new Dictionary<string, bool>();
 		public void SetBool(string name, bool value) => p[name] = value;
-		public bool GetBool(string name) => Get<bool>(name);
-		public void SetFloat(string name, float value) => p[name] = value;
-		public float GetFloat(string name) => Get<float>(name);
-		public void SetInteger(string name, int value) => p[name] = value;
-		public int GetInteger(string name) => Get<int>(name);
-		public void SetTrigger(string name) => p[name] = true;
-		public void ResetTrigger(string name) => p.Remove(name);
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => state = stateName;
-		internal override void Cloned() { base.Cloned(); p = new Dictionary<string, object>(p); }
+		public bool GetBool(string name) => p.TryGetValue(name, out var v) && v;
+		internal override void Cloned() { base.Cloned(); p = new Dictionary<string, bool>(p); }
 	}
 
 	public sealed class AudioClip : Object
 	{
-		public int samples, channels, frequency;
+		int samples, frequency;
 		public float length => frequency > 0 ? (float)samples / frequency : 0;
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 	}
 	// Silent: only what plays is tracked
 	public class AudioSource : Behaviour
@@ -136,28 +103,17 @@ namespace UnityEngine
 		bool playing;
 		public AudioClip clip;
 		public bool mute, loop, playOnAwake = true;
-		public float pitch = 1;
 		public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
-		public bool isPlaying => playing && clip && (loop || Time.realtimeSinceStartup - start < clip.length / Math.Abs(pitch)) || Time.realtimeSinceStartup < shot;
-		public float time => isPlaying ? Time.realtimeSinceStartup - start : 0;
-		public void Play() { playing = true; start = Time.realtimeSinceStartup; }
+		public bool isPlaying => playing && clip && (loop || Loop.real - start < clip.length) || Loop.real < shot;
+		public void Play() { playing = true; start = (float)Loop.real; }
 		public void Stop() { playing = false; shot = 0; }
-		public void Pause() => playing = false;
-		public void UnPause() => playing = true;
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { if (clip) shot = Math.Max(shot, Time.realtimeSinceStartup + clip.length); }
+		public void PlayOneShot(AudioClip clip) { if (clip) shot = Math.Max(shot, (float)Loop.real + clip.length); }
 	}
 
-	public class Canvas : Behaviour { public int sortingOrder; }
-
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-		public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
-	}
+	public class Canvas : Behaviour { }
 }
 
 namespace UnityEngine.UI
 {
-	public class Graphic : MonoBehaviour { public Color color = Color.white; }
-	public class Text : Graphic { public string text = ""; public int fontSize = 14; }
+	public class Text : MonoBehaviour { public string text = ""; }
 }

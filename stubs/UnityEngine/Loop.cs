@@ -32,7 +32,7 @@ namespace UnityEngine
 		internal static List<GameObject> all = new List<GameObject>();
 		internal static List<Component> comps = new List<Component>(), pend;
 		internal static List<Coroutine> cos = new List<Coroutine>();
-		internal class Inv { internal MonoBehaviour mb; internal string m; internal double t; internal float rep; }
+		internal class Inv { internal MonoBehaviour mb; internal string m; internal double t; }
 		internal static List<Inv> invs = new List<Inv>();
 		static List<(Object o, double t)> doomed = new List<(Object, double)>();
 		internal static List<(string name, Action build)> scenes = new List<(string, Action)>();
@@ -40,9 +40,9 @@ namespace UnityEngine
 		internal static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		internal static int level, next = -1, frame;
 		internal static AsyncOperation op;
-		internal static double time, real, fixedTime, levelTime, acc, dt;
-		internal static bool inFixed, down, up, held;
-		internal static HashSet<KeyCode> queued = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>(), prevKeys = new HashSet<KeyCode>();
+		internal static double time, real, acc, dt;
+		internal static bool inFixed, down, held;
+		internal static HashSet<KeyCode> queued = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
 
 		internal static Component Add(GameObject g, Component c)
 		{
@@ -119,14 +119,14 @@ namespace UnityEngine
 			else if (w is IEnumerator n) w = Start(co.mb, n, null);
 			co.w = w;
 		}
-		// phase 0: after Update, 1: after a fixed step, 2: end of frame
+		// phase 0: after Update, 2: end of frame
 		static void RunCos(int ph)
 		{
 			foreach (var co in cos.ToArray())
 			{
 				if (co.done || !co.mb.go.activeInHierarchy) continue;
 				var w = co.w;
-				if (w is WaitForFixedUpdate ? ph == 1 : w is WaitForEndOfFrame ? ph == 2 : ph == 0 && frame > co.f &&
+				if (w is WaitForEndOfFrame ? ph == 2 : ph == 0 && frame > co.f &&
 					(w is WaitForSeconds ? time >= co.until - 1e-6 : w is Coroutine c ? c.done : !(w is AsyncOperation a) || a.done)) Adv(co);
 			}
 			cos.RemoveAll(c => c.done);
@@ -137,7 +137,7 @@ namespace UnityEngine
 			foreach (var i in invs.ToArray())
 			{
 				if (time < i.t - 1e-6 || !invs.Contains(i)) continue;
-				if (i.rep > 0) i.t += i.rep; else invs.Remove(i);
+				invs.Remove(i);
 				if (!Call(i.mb, i.m)) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.m + " couldn't be called.");
 			}
 		}
@@ -179,7 +179,7 @@ namespace UnityEngine
 		}
 		static GameObject Copy(GameObject s)
 		{
-			var g = new GameObject(s.name) { tag = s.tag, layer = s.layer }; g.self = s.self;
+			var g = new GameObject(s.name) { tag = s.tag }; g.self = s.self;
 			var t = g.transform; t.lp = s.transform.lp; t.lr = s.transform.lr; t.ls = s.transform.ls;
 			foreach (var c in s.comps) if (!(c is Transform)) Add(g, (Component)c.Dup());
 			foreach (Transform k in s.transform) Copy(k.go).transform.SetParent(t, false);
@@ -226,10 +226,10 @@ namespace UnityEngine
 		}
 		static void DoLoad()
 		{
-			if (next < 0 || !op.allowSceneActivation) return;
+			if (next < 0) return;
 			int i = next; var o = op; next = -1; op = null;
 			foreach (var g in all.ToArray()) if (!g.dead && g.transform.parent == null && !g.ddol) Kill(g);
-			level = i; levelTime = 0;
+			level = i;
 			Wake(Defer(scenes[i].build));
 			o.done = true;
 		}
@@ -238,16 +238,16 @@ namespace UnityEngine
 		static void Starts() { foreach (var c in comps.ToArray()) if (c is MonoBehaviour b && b.on && !b.started) { b.started = true; Call(b, "Start"); } }
 		internal static void Step()
 		{
-			down = EngineHost.MouseHeld && !held; up = !EngineHost.MouseHeld && held; held = EngineHost.MouseHeld;
-			prevKeys = keys; keys = queued; queued = new HashSet<KeyCode>();
-			frame++; real += 0.02; dt = 0.02 * Time.timeScale; time += dt; levelTime += dt; acc += dt;
+			down = EngineHost.MouseHeld && !held; held = EngineHost.MouseHeld;
+			keys = queued; queued = new HashSet<KeyCode>();
+			frame++; real += 0.02; dt = 0.02 * Time.timeScale; time += dt; acc += dt;
 			Starts();
 			double h = Time.fixedDeltaTime;
 			while (acc >= h - 1e-7)
 			{
-				acc -= h; fixedTime += h; inFixed = true;
+				acc -= h; inFixed = true;
 				Each("FixedUpdate"); Physics.Simulate((float)h);
-				inFixed = false; RunCos(1);
+				inFixed = false;
 			}
 			Starts(); Each("Update"); RunInvokes(); RunCos(0); Each("LateUpdate"); RunCos(2);
 			for (int i = 0; i < doomed.Count; i++) if (doomed[i].t <= time + 1e-6) { var o = doomed[i].o; doomed.RemoveAt(i--); Kill(o); }
@@ -259,10 +259,10 @@ namespace UnityEngine
 			foreach (var g in all.ToArray()) if (!g.dead && g.transform.parent == null) Kill(g);
 			foreach (var g in all) { g.dead = true; g.comps.ForEach(c => c.dead = true); }
 			all.Clear(); comps.Clear(); cos.Clear(); invs.Clear(); doomed.Clear(); scenes.Clear(); defs.Clear(); prefabs.Clear(); Physics.touching.Clear();
-			level = frame = 0; next = -1; op = null; time = real = fixedTime = levelTime = acc = dt = 0; inFixed = down = up = held = false;
-			queued.Clear(); keys.Clear(); prevKeys.Clear();
+			level = frame = 0; next = -1; op = null; time = real = acc = dt = 0; inFixed = down = held = false;
+			queued.Clear(); keys.Clear();
 			Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; Random.seed = 1; PlayerPrefs.d = null;
-			QualitySettings.level = 5; RenderSettings.skybox = null; RenderSettings.fog = false; Screen.sleepTimeout = -2; Screen.orientation = ScreenOrientation.LandscapeLeft; Application.targetFrameRate = -1;
+			QualitySettings.level = 5; RenderSettings.skybox = null; 
 			EngineHost.MousePosition = EngineHost.Acceleration = Vector3.zero; EngineHost.MouseHeld = false; EngineHost.Orientation = DeviceOrientation.LandscapeLeft;
 			EngineHost.ScreenWidth = 1280; EngineHost.ScreenHeight = 720; EngineHost.SystemMemorySize = 2048; EngineHost.OpenedUrls.Clear();
 		}

@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool dead;
 		internal string nm = "";
 		public string name { get => this is Component c ? c.go.nm : nm; set { if (this is Component c) c.go.nm = value; else nm = value; } }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		static bool Null(Object o) => (object)o == null || o.dead;
 		public static implicit operator bool(Object o) => !Null(o);
@@ -25,23 +24,13 @@ namespace UnityEngine
 		internal virtual void Cloned() { }
 
 		public static void Destroy(Object obj) => Loop.Destroy(obj, 0);
-		public static void Destroy(Object obj, float t) => Loop.Destroy(obj, t);
-		public static void DestroyImmediate(Object obj) => Loop.Kill(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Loop.Kill(obj);
 		public static void DontDestroyOnLoad(Object obj) { var g = obj as GameObject ?? (obj as Component)?.go; if (g) g.transform.root.go.ddol = true; }
 		public static Object Instantiate(Object original) => Loop.Clone(original, null, false, false, default, default);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Loop.Clone(original, null, true, true, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Loop.Clone(original, parent, true, true, position, rotation);
-		public static Object Instantiate(Object original, Transform parent) => Loop.Clone(original, parent, false, false, default, default);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Loop.Clone(original, parent, instantiateInWorldSpace, false, default, default);
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-		public static Object[] FindObjectsOfType(Type type) => Loop.comps.Where(c => !c.dead && type.IsInstanceOfType(c) && c.go.activeInHierarchy).ToArray<Object>();
+		public static Object FindObjectOfType(Type type) => Loop.comps.FirstOrDefault(c => !c.dead && type.IsInstanceOfType(c) && c.go.activeInHierarchy);
 	}
 
 	public sealed class GameObject : Object
@@ -51,11 +40,8 @@ namespace UnityEngine
 		internal Func<GameObject> build;
 		readonly Transform tr;
 		public string tag = "Untagged";
-		public int layer;
-		public bool isStatic;
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) { this.name = name; Loop.all.Add(this); tr = (Transform)Loop.Add(this, new Transform()); }
-		public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 		public Transform transform => tr;
 		public GameObject gameObject => this;
 		public bool activeSelf => self;
@@ -67,36 +53,23 @@ namespace UnityEngine
 		public Component AddComponent(Type t)
 		{
 			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var q in new[] { r.m_Type0, r.m_Type1, r.m_Type2 }) if (q != null && GetComponent(q) == null) AddComponent(q);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			return Loop.Add(this, (Component)Activator.CreateInstance(t, true));
 		}
 		public T GetComponent<T>() { foreach (var c in comps) if (c is T x) return x; return default; }
 		public Component GetComponent(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
-		public Component GetComponent(string type) => comps.FirstOrDefault(c => c.GetType().Name == type);
 		public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-		public Component[] GetComponents(Type t) => comps.Where(t.IsInstanceOfType).ToArray();
 		IEnumerable<GameObject> Tree(bool inactive) { if (inactive || Chain) { yield return this; foreach (Transform c in tr) foreach (var g in c.go.Tree(inactive)) yield return g; } }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps.OfType<T>()).ToArray();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps.Where(t.IsInstanceOfType)).ToArray();
-		public Component GetComponentInChildren(Type t, bool includeInactive = false) => GetComponentsInChildren(t, includeInactive).FirstOrDefault();
-		public T GetComponentInParent<T>() { for (var p = tr; p != null; p = p.parent) { var c = p.go.GetComponent<T>(); if (c != null) return c; } return default; }
-		public Component GetComponentInParent(Type t) { for (var p = tr; p != null; p = p.parent) { var c = p.go.GetComponent(t); if (c) return c; } return null; }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { var l = new List<T>(); for (var p = tr; p != null; p = p.parent) l.AddRange(p.go.comps.OfType<T>()); return l.ToArray(); }
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool hit = false;
 			foreach (var c in comps.ToArray()) hit |= c is MonoBehaviour && Loop.Call(c, methodName, value, true);
 			if (!hit && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool hit = false;
-			foreach (var g in Tree(false).ToArray()) foreach (var c in g.comps.ToArray()) hit |= c is MonoBehaviour && Loop.Call(c, methodName, parameter, true);
-			if (!hit && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 		public static GameObject Find(string name)
 		{
@@ -124,21 +97,11 @@ namespace UnityEngine
 		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type t) => go.GetComponent(t);
-		public Component GetComponent(string type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public Component[] GetComponents(Type t) => go.GetComponents(t);
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-		public Component GetComponentInChildren(Type t, bool includeInactive = false) => go.GetComponentInChildren(t, includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public Component GetComponentInParent(Type t) => go.GetComponentInParent(t);
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
 		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, parameter, options);
 	}
 
 	public class Behaviour : Component
@@ -146,7 +109,6 @@ namespace UnityEngine
 		bool en = true;
 		internal bool awoken, on, started;
 		public bool enabled { get => en; set { if (en == value) return; en = value; Loop.Refresh(this); } }
-		public bool isActiveAndEnabled => en && go.activeInHierarchy;
 		internal override void Cloned() { awoken = on = started = false; }
 	}
 
@@ -160,23 +122,12 @@ namespace UnityEngine
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			return Loop.Start(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null), methodName);
 		}
-		public void StopCoroutine(IEnumerator routine) => Loop.StopCos(c => c.e == routine);
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(string methodName) => Loop.StopCos(c => c.mb == this && c.nm == methodName);
-		public void StopAllCoroutines() => Loop.StopCos(c => c.mb == this);
-		public void Invoke(string methodName, float time) => Loop.invs.Add(new Loop.Inv { mb = this, m = methodName, t = Loop.time + time, rep = -1 });
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Loop.invs.Add(new Loop.Inv { mb = this, m = methodName, t = Loop.time + time, rep = repeatRate });
-		public void CancelInvoke() => Loop.invs.RemoveAll(i => i.mb == this);
-		public void CancelInvoke(string methodName) => Loop.invs.RemoveAll(i => i.mb == this && i.m == methodName);
-		public bool IsInvoking() => Loop.invs.Any(i => i.mb == this);
-		public bool IsInvoking(string methodName) => Loop.invs.Any(i => i.mb == this && i.m == methodName);
-		public static void print(object message) => Debug.Log(message);
+		public void Invoke(string methodName, float time) => Loop.invs.Add(new Loop.Inv { mb = this, m = methodName, t = Loop.time + time });
 	}
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float s; public WaitForSeconds(float seconds) { s = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal IEnumerator e; internal MonoBehaviour mb; internal string nm; internal object w; internal int f; internal double until; internal bool done;
@@ -184,33 +135,15 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool done;
-		public bool isDone => done;
-		public float progress => done ? 1 : allowSceneActivation ? 0 : 0.9f;
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t, Type t2) { m_Type0 = t; m_Type1 = t2; }
-		public RequireComponent(Type t, Type t2, Type t3) { m_Type0 = t; m_Type1 = t2; m_Type2 = t3; }
 	}
-	public class PropertyAttribute : Attribute { }
-	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	public sealed class ExecuteInEditMode : Attribute { }
-	public sealed class DisallowMultipleComponent : Attribute { }
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-	public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 }

@@ -10,24 +10,9 @@ namespace GameAnalyticsSDK
 	{
 		public static List<string> events = new List<string>();
 
-		public static void Initialize()
-		{
-			Record("initialize");
-		}
-
 		public static void NewDesignEvent(string eventName)
 		{
 			Record("design " + eventName);
-		}
-
-		public static void NewDesignEvent(string eventName, float eventValue)
-		{
-			Record("design " + eventName + " " + eventValue);
-		}
-
-		public static void NewProgressionEvent(GAProgressionStatus status, string progression01, string progression02, string progression03)
-		{
-			Record("progression " + status + " " + progression01 + ":" + progression02 + ":" + progression03);
 		}
 
 		public static void NewProgressionEvent(GAProgressionStatus status, string progression01, string progression02, string progression03, int score)

@@ -1,10 +1,10 @@
-// Stand-in for iTween: MoveTo, MoveFrom and ValueTo with time/speed, delay, islocal, ignoretimescale and the onupdate/oncomplete messages; easing is linear.
+// Stand-in for iTween: MoveTo, MoveFrom and ValueTo with time, delay, x/y/z, islocal, ignoretimescale and the onupdate message; easing is linear.
 using System.Collections;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeOutCubic, easeInOutCubic }
+	public enum EaseType { easeOutCubic, easeInOutCubic }
 
 	Hashtable args;
 	bool isValue, local, started;
@@ -71,7 +71,7 @@ public class iTween : MonoBehaviour
 	{
 		begin = from;
 		end = to;
-		time = args.ContainsKey("time") ? F(args["time"]) : args.ContainsKey("speed") ? Vector3.Distance(from, to) / F(args["speed"]) : 1f;
+		time = args.ContainsKey("time") ? F(args["time"]) : 1f;
 		started = true;
 	}
 
@@ -95,11 +95,6 @@ public class iTween : MonoBehaviour
 	Vector3 Destination(Vector3 current)
 	{
 		Vector3 p = current;
-		if (args.ContainsKey("position"))
-		{
-			Transform tr = args["position"] as Transform;
-			p = tr == null ? (Vector3)args["position"] : local ? tr.localPosition : tr.position;
-		}
 		if (args.ContainsKey("x")) p.x = F(args["x"]);
 		if (args.ContainsKey("y")) p.y = F(args["y"]);
 		if (args.ContainsKey("z")) p.z = F(args["z"]);
@@ -132,7 +127,6 @@ public class iTween : MonoBehaviour
 		if (t >= 1f)
 		{
 			enabled = false;
-			Send("oncomplete", args["oncompleteparams"]);
 			Destroy(this);
 		}
 	}
