@@ -53,8 +53,13 @@ public static class Host
 	public static string Do(string line)
 	{
 		string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-		if (a.Length == 0 || a[0] == "quit")
+		if (a.Length == 0)
 		{
+			return "";
+		}
+		if (a[0] == "quit")
+		{
+			EngineHost.Quit();
 			return "";
 		}
 		try

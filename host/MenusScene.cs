@@ -84,7 +84,7 @@ public static class MenusScene
 		episodes.episodeLocks = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 		{
-			episodes.episodeLocks[i] = Sprite("Episode" + (i + 1) + "Lock", Button("Episode" + (i + 1), carousel, "episode" + (i + 1)), "lock", !UserPrefs.episodeUnlockArray[i]).gameObject;
+			episodes.episodeLocks[i] = Sprite("Episode" + (i + 1) + "Lock", Button("Episode" + (i + 1), carousel, "episode" + (i + 1)), "lock").gameObject;
 		}
 
 		// The vehicle on its turning stand; a drag in the middle of the screen turns it and tilts the camera.

@@ -27,7 +27,7 @@ public static class Prefabs
 		{
 			LoadingMenuEventListner l;
 			GameObject g = Panel("Loading", "Bus Driver", out l);
-			l.levelText = Label("levelText", g, "Level " + UserPrefs.currentLevel);
+			l.levelText = Label("levelText", g, "Get ready");
 			l.loadinglbl = Label("loadinglbl", g, "Loading...").gameObject;
 			l.addMessage = Label("addMessage", g, "Ads keep this game free").gameObject;
 			l.tapToStart = Label("tapToStart", g, "Tap to start", false).gameObject;
@@ -125,6 +125,24 @@ public static class Prefabs
 			GameObject g = Panel("BuyCoinsDialog", "Level Locked", out b);
 			g.tag = "LevelBuyCoin";
 			b.msgLabel = Label("msgLabel", g, "Get coins in the store to unlock this level?");
+			return g;
+		});
+
+		Reg("MenusNew/LEVELNOTUNLOCKED", () =>
+		{
+			LevelBuyCoinListener b;
+			GameObject g = Panel("LevelLockedNotice", "Level Locked", out b);
+			b.msgLabel = Label("msgLabel", g, "This level is locked: finish the levels before it first.");
+			Button("BackBtn", g, "back");
+			return g;
+		});
+		Reg("MenusNew/UNLOCKMODES", () =>
+		{
+			UnlockModesEventListner u;
+			GameObject g = Panel("UnlockModesMenu", "Mode Locked", out u);
+			u.msgLabel = Label("msgLabel", g, "");
+			g.Add<LevelBuyCoinListener>().msgLabel = u.msgLabel;
+			Button("BackBtn", g, "back");
 			return g;
 		});
 

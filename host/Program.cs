@@ -15,5 +15,6 @@ public static class Program
 				Console.WriteLine(output);
 			}
 		}
+		Host.Do("quit");
 	}
 }

@@ -18,12 +18,19 @@ public class GameManager : SingeltonBase<GameManager>
 	static readonly Dictionary<string, int> coinPacks = new Dictionary<string, int> {
 		{ "Coin4point5", 5000 }, { "Coin7", 20000 }, { "Coin15", 50000 }, { "Coin30", 125000 }, { "Coin50", 300000 }
 	};
+	// The unlock products that UNLOCKALL and UNLOCKALLLEVELS buy.
+	const string unlockAllId = "com.ralvilia.busHillUnlockAll", unlockAllLevelsId = "com.ralvilia.busHillUnlockAllLevels";
 
 	GameState currentState, previousState;
 	public bool CPShown;
 
 	public void ChangeState (GameState newState)
 	{
+		// A purchase leaves the screen and the states as they were, so going back later does not buy again.
+		if (newState == GameState.UNLOCKALL || newState == GameState.UNLOCKALLLEVELS) {
+			PurchaseUnlock (newState == GameState.UNLOCKALL);
+			return;
+		}
 		previousState = currentState;
 		currentState = newState;
 		if (newState == GameState.SHOWAD) {
@@ -97,9 +104,34 @@ public class GameManager : SingeltonBase<GameManager>
 		});
 	}
 
+	/// <summary>
+	/// Unlock all opens every mode and every level of every episode; unlock all levels only the levels.
+	/// </summary>
+	void PurchaseUnlock (bool all)
+	{
+		Billing.Purchase (all ? unlockAllId : unlockAllLevelsId, paid => {
+			if (paid) {
+				UserPrefs.isAllUnlocked |= all;
+				for (int i = 0; i < UserPrefs.unlockLevelsArrays.Length; i++) {
+					UserPrefs.unlockLevelsArrays [i] = 16;
+				}
+				for (int i = 0; all && i < UserPrefs.modesUnlockArray.Length; i++) {
+					UserPrefs.modesUnlockArray [i] = true;
+				}
+				UserPrefs.Save ();
+			}
+			ShowPurchaseResult (paid ? "Purchase successful, unlocked." : "Purchase failed.");
+		});
+	}
+
 	public void Restore ()
 	{
 		Billing.Restore (restored => ShowPurchaseResult (restored ? "Purchases restored." : "Nothing to restore."));
+	}
+
+	void OnApplicationQuit ()
+	{
+		UserPrefs.Save ();
 	}
 
 	void ShowPurchaseResult (string text)

@@ -68,6 +68,7 @@ public class LevelBuyCoinListener : MonoBehaviour
         else
         {
             Destroy(GameObject.FindGameObjectWithTag("LevelBuyCoin"));
+            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, SingeltonBase<GameManager>.Instance.GetPreviousGameState());
             SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
         }
     }

@@ -36,6 +36,7 @@ public class MainMenuEventListner : MonoBehaviour
 		{
 			UserPrefs.modesUnlockArray[1] = true;
 			RefreshStatus();
+			modeunlockPopup.SetActive(true);
 			SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MODEUNLOCKED);
 			
 		}

@@ -9,11 +9,12 @@ using GS = GameManager.GameState;
 public class MenuJobsTests
 {
 	static List<string> logs = new List<string> ();
+	static string dir;
 
 	// Starts on a fresh data folder with the prefs that setup gives.
 	static void Start (Action setup = null)
 	{
-		string dir = Directory.CreateTempSubdirectory ().FullName;
+		dir = Directory.CreateTempSubdirectory ().FullName;
 		EngineHost.Reset ();
 		EngineHost.DataFolder = dir;
 		UserPrefs.Load ();
@@ -22,6 +23,13 @@ public class MenuJobsTests
 		Host.Start (dir);
 		logs.Clear ();
 		EngineHost.Log = logs.Add;
+	}
+
+	// The player quits and starts the game again on the same data.
+	static void Restart ()
+	{
+		Host.Do ("quit");
+		Host.Start (dir);
 	}
 
 	static void Tap (string line)
@@ -45,8 +53,10 @@ public class MenuJobsTests
 	[Fact]
 	public void MainMenuButtonsReachTheirScreens ()
 	{
-		Start (() => UserPrefs.totalCoins = 250);
+		Start (() => { UserPrefs.totalCoins = 250; UserPrefs.episodeUnlockArray [1] = true; });
 		Assert.Contains ("\ncoinsLabel \"250\"", Show);
+		Assert.Contains ("\nEpisode2 [episode2]\nEpisode3 [episode3]\nEpisode3Lock [lock]", Show);
+		Assert.DoesNotContain ("Episode1Lock", Show);
 		UserPrefs.totalCoins = 300;
 		Wait ("0.02");
 		Assert.Contains ("\ncoinsLabel \"300\"", Show);
@@ -77,7 +87,10 @@ public class MenuJobsTests
 		Assert.Contains ("\nmsg \"Nothing to restore.\"", Show);
 		Assert.False (UserPrefs.isAllUnlocked);
 		Tap ("MainMenu onClickUnlockAll");
-		Is (GS.UNLOCKALL);
+		Is (GS.MAINMENU);
+		Assert.Single (logs, l => l.EndsWith ("UnlockAll not paid"));
+		Assert.Contains ("\nmsg \"Purchase failed.\"", Show);
+		Assert.False (UserPrefs.isAllUnlocked);
 	}
 
 	static (string, Constants.GAME_MODE)[] modes = new[] { ("Fun", Constants.GAME_MODE.MEM_MODE), ("Free", Constants.GAME_MODE.DESTRUCTION_MODE), ("Kids", Constants.GAME_MODE.ENDLESS_MODE), ("Invincible", Constants.GAME_MODE.UNLIMITED_TYRE) };
@@ -91,9 +104,17 @@ public class MenuJobsTests
 			Tap ("MainMenu " + m.Item1 + "ModeClicked");
 			Is (GS.UNLOCKMODES);
 			Assert.Equal (m.Item2, UnlockModesEventListner.mode);
+			Assert.Contains ("\nUnlockModesMenu\nTitle \"Mode Locked\"\nmsgLabel \"" + m.Item2 + " locked\"", Show);
+			Tap ("UnlockModesMenu NoBtnOnBuyCoin");
+			Is (GS.MAINMENU);
+			Assert.DoesNotContain ("UnlockModesMenu", Show);
 		}
 		Start (() => { UserPrefs.unlockLevelsArrays [0] = 6; UserPrefs.modesUnlockArray [2] = UserPrefs.modesUnlockArray [3] = true; });
 		Is (GS.MODEUNLOCKED);
+		Assert.Contains ("\nModeUnlockText", Show);
+		Restart ();
+		Is (GS.MAINMENU);
+		Assert.DoesNotContain ("ModeUnlockText", Show);
 		Assert.True (UserPrefs.modesUnlockArray [1]);
 		Assert.Contains ("\nFreeMode [free]", Show);
 		Assert.DoesNotContain ("\nFreeLock", Show);
@@ -164,6 +185,13 @@ public class MenuJobsTests
 		Tap ("SettingsMenu HideMenu");
 		Is (GS.MAINMENU);
 		Assert.DoesNotContain ("SettingsMenu", Show);
+		Tap ("MainMenu ShowSettings");
+		Tap ("SettingsMenu ChangeControlToTilt");
+		Tap ("SettingsMenu ChangeRestoLow");
+		Restart ();
+		Tap ("MainMenu ShowSettings");
+		Assert.Contains ("\ntiltControl [tilt-p]", Show);
+		Assert.Contains ("\nlow [low-on]", Show);
 	}
 
 	[Fact]
@@ -182,11 +210,27 @@ public class MenuJobsTests
 		Assert.DoesNotContain ("BuyCoinsDialog", Show);
 		Tap ("5 OnClick");
 		Is (GS.LEVELNOTUNLOCKED);
+		Assert.Contains ("\nLevelLockedNotice\nTitle \"Level Locked\"\nmsgLabel \"This level is locked", Show);
+		Tap ("LevelLockedNotice NoBtnOnBuyCoin");
+		Is (GS.LEVELSELECTIONMENU);
+		Assert.DoesNotContain ("LevelLockedNotice", Show);
 		Tap ("LevelSelection Shop");
 		Is (GS.STORE);
 		Tap ("StoreMenu BackBtn");
 		Tap ("LevelSelection UnlockAllLevels");
-		Is (GS.UNLOCKALLLEVELS);
+		Is (GS.LEVELSELECTIONMENU);
+		Assert.Single (logs, l => l.EndsWith ("UnlockAllLevels not paid"));
+		Assert.Contains ("\nmsg \"Purchase failed.\"", Show);
+		Assert.Equal (3, UserPrefs.unlockLevelsArrays [0]);
+		Billing.testPays = true;
+		try {
+			Tap ("LevelSelection UnlockAllLevels");
+		} finally {
+			Billing.testPays = false;
+		}
+		Assert.Equal (new[] { 16, 16, 16 }, UserPrefs.unlockLevelsArrays);
+		Assert.False (UserPrefs.isAllUnlocked);
+		Assert.False (UserPrefs.modesUnlockArray [2]);
 		Tap ("LevelSelection RightPanel");
 		Assert.Contains ("\n9 [level-btn]", Show);
 		Assert.DoesNotContain ("\n1 [level-btn]", Show);
@@ -247,10 +291,14 @@ public class MenuJobsTests
 				Tap ("StoreMenu " + p.Item1);
 				Assert.Equal (total += p.Item2, UserPrefs.totalCoins);
 			}
+			Tap ("MainMenu onClickUnlockAll");
 		} finally {
 			Billing.testPays = false;
 		}
 		Assert.Contains ("\ncoinslbl \"500000\"", Show);
+		Assert.True (UserPrefs.isAllUnlocked);
+		Assert.Equal (new[] { true, true, true, true }, UserPrefs.modesUnlockArray);
+		Assert.Equal (new[] { 16, 16, 16 }, UserPrefs.unlockLevelsArrays);
 		Tap ("StoreMenu BackBtn");
 		Is (GS.MAINMENU);
 		Assert.DoesNotContain ("StoreMenu", Show);
@@ -309,6 +357,9 @@ public class MenuJobsTests
 		Tap ("BuyCoinsDialog YesBtnOnBuyCoinClicked");
 		Is (GS.STORE);
 		Assert.DoesNotContain ("BuyCoinsDialog", Show);
+		Tap ("StoreMenu BackBtn");
+		Is (GS.LEVELSELECTIONMENU);
+		Assert.DoesNotContain ("StoreMenu", Show);
 	}
 
 	[Fact]

@@ -9,6 +9,11 @@ namespace UI
 	{
 		public GameObject[] episodeLocks;
 
+		void Start ()
+		{
+			updateOverlay ();
+		}
+
 		public void UnlockEpisdoe (int episode)
 		{
 			UserPrefs.episodeUnlockArray [episode - 1] = true;

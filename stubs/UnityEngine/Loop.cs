@@ -25,6 +25,8 @@ namespace UnityEngine
 		public static void Run(float seconds) { for (int i = (int)Math.Round(seconds / 0.02); i > 0; i--) Loop.Step(); }
 		public static IEnumerable<GameObject> Objects => Loop.all.Where(g => !g.dead).ToArray();
 		public static void Reset() => Loop.Reset();
+		// The player quits: every running script hears OnApplicationQuit.
+		public static void Quit() { foreach (var c in Loop.comps.ToArray()) if (c is MonoBehaviour b && b.on) Loop.Call(b, "OnApplicationQuit"); }
 	}
 
 	internal static class Loop
