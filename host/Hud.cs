@@ -102,7 +102,11 @@ public static class Hud
 		hud.btnhazardOff = hud.btnHazardOFF;
 		foreach (GameObject b in new[] { hud.btnseatBeltOff, hud.btnleftIndiOff, hud.btnrightIndiOff, hud.btnengineOff, hud.respawnBtn })
 		{
-			b.Add<TweenScale>().enabled = false;
+			// The highlight pulses until the button is tapped.
+			TweenScale pulse = b.Add<TweenScale>();
+			pulse.style = UITweener.Style.PingPong;
+			pulse.to = new Vector3(1.2f, 1.2f, 1f);
+			pulse.enabled = false;
 		}
 		hud.forwardButton = Button("forwardButton", go, null, false);
 		hud.tutorialObjects = new[] { Button("PauseBtn", go), Button("CameraBtn", go) };

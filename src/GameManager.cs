@@ -37,6 +37,8 @@ public class GameManager : SingeltonBase<GameManager>
 			SingeltonBase<AdsManager>.Instance.ShowInterstitial ();
 		} else if (newState == GameState.GAMEPLAYEXIT) {
 			Application.LoadLevel ("MenusScene");
+		} else if (newState == GameState.LEVELSKIP) {
+			SkipLevel ();
 		}
 		SingeltonBase<SubMenusManager>.Instance.ShowScreen (newState);
 	}
@@ -85,6 +87,22 @@ public class GameManager : SingeltonBase<GameManager>
 	{
 		CityBusLevelManager.instance.Revive ();
 		BusConductor.instance.hud.fuelTime.timePassed = CityBusLevelManager.instance.currentLevel.totalTimeAllowed - t;
+	}
+
+	/// <summary>
+	/// The level is passed without pay: the next level opens as a completed level opens it, and loads as Next loads it.
+	/// </summary>
+	void SkipLevel ()
+	{
+		int episode = UserPrefs.currentEpisode - 1;
+		if (UserPrefs.currentLevel == UserPrefs.unlockLevelsArrays [episode] && UserPrefs.unlockLevelsArrays [episode] < 16) {
+			UserPrefs.unlockLevelsArrays [episode]++;
+		}
+		UserPrefs.currentLevel++;
+		UserPrefs.currentEnv = UserPrefs.levelEpisode [UserPrefs.currentLevel - 1];
+		UserPrefs.Save ();
+		ChangeState (GameState.LOADING);
+		StartCoroutine (SingeltonBase<MenuManager>.Instance.LoadScene (1f));
 	}
 
 	/// <summary>

@@ -95,6 +95,11 @@ public class OutOfTimeEventListner : MonoBehaviour {
 
 	public void btnSkipClicked()
 	{
+		if(UserPrefs.isAudioDisabled == true)
+		{
+			UserPrefs.isSound = true;
+			UserPrefs.isAudioDisabled = false;
+		}
 		SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LEVELSKIP);
     }
 	#endregion

@@ -156,8 +156,10 @@ public class DrivingJobsTests
 	{
 		Drive();
 		RCC_CarControllerV3 car = hud.target;
+		Assert.Contains("\ngearLabel \"1\"\nrpmLabel \"800\"", Do());
 		string s = Do("tap HUD onClickRwdDrive");
 		Assert.Equal(-1, car.currentGear);
+		Assert.Contains("\ngearLabel \"R\"", s);
 		Assert.Contains("\nDBtn [d-off]", s);
 		Assert.Contains("\nRBtn [r-on]", s);
 		Assert.Equal("r-on", hud.RBtn.transform.parent.GetComponent<UIButton>().normalSprite);
@@ -175,6 +177,8 @@ public class DrivingJobsTests
 		Assert.Contains("\nDBtn [d-on]", s);
 		Assert.Contains("\nRBtn [r-off]", s);
 		Assert.True(Bus.position.z > z + 2);
+		Assert.Contains("\ngearLabel \"1\"", s);
+		Assert.InRange(int.Parse(System.Text.RegularExpressions.Regex.Match(s, "\nrpmLabel \"(\\d+)\"").Groups[1].Value), 1000, 6000);
 	}
 
 	[Fact]
@@ -213,11 +217,17 @@ public class DrivingJobsTests
 	}
 
 	[Fact]
-	public void RespawnPutsTheBusBackAtTheLastStandReached()
+	public void RespawnPutsTheBusBackAtTheLastStandReachedOrTheLevelStart()
 	{
 		Drive();
 		Do("drive 0 99", "wait 0.1", "drive 5 40 30", "tap HUD onPressRespawn true");
 		Assert.Equal(new Vector3(0, 0, 99), Bus.position);
+		Assert.Equal(0, Bus.transform.eulerAngles.y, 3);
+		// A level started again has reached no stand yet.
+		Do("tap HUD onClickPauseButton", "tap PauseMenu onClickRestart", "wait 10");
+		hud = Object.FindObjectOfType<HUDMenuEventListner>();
+		Do("drive 0 50 30", "tap HUD onPressRespawn true");
+		Assert.Equal(Vector3.zero, Bus.position);
 		Assert.Equal(0, Bus.transform.eulerAngles.y, 3);
 	}
 
@@ -277,6 +287,21 @@ public class DrivingJobsTests
 		s = Do("tap HUD onClickLeftIndi", "tap HUD onClickPauseButton", "tap PauseMenu onClickRestart", "wait 8");
 		Assert.Contains("\nbtnleftIndiOff", s);
 		Assert.DoesNotContain("btnleftIndiOn", s);
+	}
+
+	[Fact]
+	public void HighlightsPulseUntilTappedAndTheBeltLeadsToTheRightIndicator()
+	{
+		Drive(2);
+		Vector3 scale = hud.btnseatBeltOff.transform.localScale;
+		Do("wait 10");
+		Assert.True(HUDMenuEventListner.seatbeltTween.enabled);
+		Assert.NotEqual(scale, hud.btnseatBeltOff.transform.localScale);
+		Do("tap HUD onClickSeatBelt", "wait 0.6");
+		Assert.False(HUDMenuEventListner.seatbeltTween.enabled);
+		Assert.True(HUDMenuEventListner.rightindiTween.enabled);
+		Do("wait 5", "tap HUD onClickRightIndi");
+		Assert.False(HUDMenuEventListner.rightindiTween.enabled);
 	}
 
 	[Fact]

@@ -11,9 +11,11 @@ public class ScreenJobsTests
 		return string.Join("\n", lines.Select(Host.Do).Where(s => s != ""));
 	}
 
+	static string dir;
+
 	static void Start(int coins = 0)
 	{
-		Host.Start(Directory.CreateTempSubdirectory().FullName);
+		Host.Start(dir = Directory.CreateTempSubdirectory().FullName);
 		UserPrefs.totalCoins = coins;
 	}
 
@@ -145,11 +147,15 @@ public class ScreenJobsTests
 		Assert.Contains("\nHUD\n", bought);
 		Assert.Contains("\ntimerLabel \"50\"", bought);
 		Assert.True(UserPrefs.isSound);
-		Do("tap CityBusLevelManager OutofTime", "tap OutOfTimeMenu btnSkipClicked");
-		Assert.Equal(GameManager.GameState.LEVELSKIP, State());
-		Assert.Contains("\ntimerLabel \"140\"", Do("tap OutOfTimeMenu btnRestartClicked", "wait 10", "show"));
+		Assert.Contains("\ntimerLabel \"140\"", Do("tap CityBusLevelManager OutofTime", "tap OutOfTimeMenu btnRestartClicked", "wait 10", "show"));
 		Assert.True(UserPrefs.isSound);
-		Assert.StartsWith("state MAINMENU coins 700 level 1 scene MenusScene", Do("tap CityBusLevelManager OutofTime", "tap OutOfTimeMenu btnHomeClicked", "wait 1", "show"));
+		// Skip passes the level without pay: the next one opens, is kept, and loads.
+		Assert.StartsWith("state GAMEPLAY coins 700 level 2", Do("tap CityBusLevelManager OutofTime", "tap OutOfTimeMenu btnSkipClicked", "wait 10", "show"));
+		Assert.True(UserPrefs.isSound);
+		Assert.StartsWith("state MAINMENU coins 700 level 2 scene MenusScene", Do("tap CityBusLevelManager OutofTime", "tap OutOfTimeMenu btnHomeClicked", "wait 1", "show"));
+		Host.Start(dir);
+		Assert.Equal(2, UserPrefs.unlockLevelsArrays[0]);
+		Assert.True(UserPrefs.isSound);
 	}
 
 	[Fact]

@@ -45,6 +45,9 @@ namespace CityBus{
 		void Start ()
 		{
 			currentActiveStandIndex=0;
+			// Until a stand is reached, a respawn puts the bus where the level starts.
+			UserPrefs.respawnPosition = GetBusSpawningTransform ().position;
+			UserPrefs.respawnRotation = GetBusSpawningTransform ().rotation;
 			     
 			// Delayed by 0.5 s so the stands manager exists before it is used.
 			Invoke("ActivateCurrentActiveBusStand",0.5f);

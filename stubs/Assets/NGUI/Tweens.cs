@@ -1,23 +1,36 @@
-// Stand-in for NGUI's tweeners (UITweener, TweenScale, TweenPosition): while enabled, play once from -> to over duration.
+// Stand-in for NGUI's tweeners (UITweener, TweenScale, TweenPosition): while enabled, play from -> to over duration, once, looping or back and forth.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
+	public enum Style { Once, Loop, PingPong }
+
+	public Style style = Style.Once;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
 	float factor;
+	float direction = 1f;
 
-	// Runs while enabled; a tween enabled again after it finished plays again from the start.
+	// Runs while enabled; a once tween switches itself off at the end, and enabled again plays again from the start.
 	public void Update()
 	{
-		if (factor >= 1f)
+		if (style == Style.Once && factor >= 1f)
 		{
 			factor = 0f;
 		}
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		factor = duration > 0f ? Mathf.Min(1f, factor + delta / duration) : 1f;
+		factor += direction * (duration > 0f ? delta / duration : 1f);
+		if (style == Style.Loop && factor > 1f)
+		{
+			factor -= Mathf.Floor(factor);
+		}
+		else if (style == Style.PingPong && (factor > 1f || factor < 0f))
+		{
+			direction = -direction;
+		}
+		factor = Mathf.Clamp01(factor);
 		Sample(factor);
-		if (factor >= 1f)
+		if (style == Style.Once && factor >= 1f)
 		{
 			enabled = false;
 		}
@@ -26,6 +39,7 @@ public abstract class UITweener : MonoBehaviour
 	public void ResetToBeginning()
 	{
 		factor = 0f;
+		direction = 1f;
 		Sample(0f);
 	}
 

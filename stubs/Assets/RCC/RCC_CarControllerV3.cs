@@ -1,4 +1,4 @@
-// Stand-in for Realistic Car Controller's RCC_CarControllerV3: the vehicle, driving its Rigidbody from its inputs and the HUD's touch input.
+// Stand-in for Realistic Car Controller's RCC_CarControllerV3: the vehicle, driving its Rigidbody from its inputs and the HUD's touch input, and showing its gear and rpm on the HUD.
 using UnityEngine;
 
 public class RCC_CarControllerV3 : MonoBehaviour
@@ -16,6 +16,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
 	public float wheelBase = 6f;
 	bool touchGas;
 	Rigidbody rb;
+	HUDMenuEventListner hud;
 
 	public void ChangeGear(int gear)
 	{
@@ -48,6 +49,10 @@ public class RCC_CarControllerV3 : MonoBehaviour
 		{
 			gasInput = touch ? 1f : 0f;
 		}
+		if (touch)
+		{
+			currentGear = HUDMenuEventListner.isReverse ? -1 : 1;
+		}
 		touchGas = touch;
 		float brake = HUDMenuEventListner.isBrakePressed ? 1f : brakeInput;
 		float touchSteer = HUDMenuEventListner.steerPressedTime;
@@ -64,11 +69,20 @@ public class RCC_CarControllerV3 : MonoBehaviour
 		float dt = Time.fixedDeltaTime;
 		// Signed speed along the bus, in m/s.
 		float v = Vector3.Dot(rb.velocity, transform.forward);
-		v = Mathf.MoveTowards(v, ((touch ? HUDMenuEventListner.isReverse : currentGear < 0) ? -1f : 1f) * maxspeed / 3.6f, Mathf.Clamp01(gasInput) * acceleration * dt);
+		v = Mathf.MoveTowards(v, (currentGear < 0 ? -1f : 1f) * maxspeed / 3.6f, Mathf.Clamp01(gasInput) * acceleration * dt);
 		v = Mathf.MoveTowards(v, 0f, (Mathf.Clamp01(brake) * brakeDeceleration + rollingDeceleration) * dt);
 		// Yaw rate of a car of this wheel base at this speed and steer angle.
 		float yawRate = v * Mathf.Tan(steer * steerAngle * Mathf.Deg2Rad) / wheelBase * Mathf.Rad2Deg;
 		transform.Rotate(0f, yawRate * dt, 0f);
 		rb.velocity = transform.forward * v + Vector3.up * rb.velocity.y;
+		// The dashboard: the gear, and the engine turning from 800 rpm at rest to 6000 at top speed.
+		if (!hud)
+		{
+			hud = FindObjectOfType<HUDMenuEventListner>();
+		}
+		if (hud)
+		{
+			hud.UpdateGearAndRPM(currentGear, (int)(800f + Mathf.Abs(v) * 3.6f / maxspeed * 5200f));
+		}
 	}
 }
