@@ -1,9 +1,9 @@
-// Stand-in for NGUI's tweeners (UITweener, TweenScale, TweenPosition): while enabled, play from -> to over duration, once, looping or back and forth.
+// Stand-in for NGUI's tweeners (UITweener, TweenScale, TweenPosition): while enabled, play from -> to over duration, once or back and forth.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 
 	public Style style = Style.Once;
 	public float duration = 1f;
@@ -20,11 +20,7 @@ public abstract class UITweener : MonoBehaviour
 		}
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		factor += direction * (duration > 0f ? delta / duration : 1f);
-		if (style == Style.Loop && factor > 1f)
-		{
-			factor -= Mathf.Floor(factor);
-		}
-		else if (style == Style.PingPong && (factor > 1f || factor < 0f))
+		if (style == Style.PingPong && (factor > 1f || factor < 0f))
 		{
 			direction = -direction;
 		}
