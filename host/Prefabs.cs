@@ -141,7 +141,7 @@ public static class Prefabs
 			UnlockModesEventListner u;
 			GameObject g = Panel("UnlockModesMenu", "Mode Locked", out u);
 			u.msgLabel = Label("msgLabel", g, "");
-			g.Add<LevelBuyCoinListener>().msgLabel = u.msgLabel;
+			g.Add<LevelBuyCoinListener>();
 			Button("BackBtn", g, "back");
 			return g;
 		});
