@@ -19,7 +19,7 @@ public class GameManager : SingeltonBase<GameManager>
 		{ "Coin4point5", 5000 }, { "Coin7", 20000 }, { "Coin15", 50000 }, { "Coin30", 125000 }, { "Coin50", 300000 }
 	};
 	// The unlock products that UNLOCKALL and UNLOCKALLLEVELS buy.
-	const string unlockAllId = "com.ralvilia.busHillUnlockAll", unlockAllLevelsId = "com.ralvilia.busHillUnlockAllLevels";
+	const string unlockAllId = "unlockAll", unlockAllLevelsId = "unlockAllLevels";
 
 	GameState currentState, previousState;
 	public bool CPShown;

@@ -88,7 +88,7 @@ public class MenuJobsTests
 		Assert.False (UserPrefs.isAllUnlocked);
 		Tap ("MainMenu onClickUnlockAll");
 		Is (GS.MAINMENU);
-		Assert.Single (logs, l => l.EndsWith ("UnlockAll not paid"));
+		Assert.Single (logs, l => l.EndsWith ("purchase unlockAll not paid"));
 		Assert.Contains ("\nmsg \"Purchase failed.\"", Show);
 		Assert.False (UserPrefs.isAllUnlocked);
 	}
@@ -219,7 +219,7 @@ public class MenuJobsTests
 		Tap ("StoreMenu BackBtn");
 		Tap ("LevelSelection UnlockAllLevels");
 		Is (GS.LEVELSELECTIONMENU);
-		Assert.Single (logs, l => l.EndsWith ("UnlockAllLevels not paid"));
+		Assert.Single (logs, l => l.EndsWith ("purchase unlockAllLevels not paid"));
 		Assert.Contains ("\nmsg \"Purchase failed.\"", Show);
 		Assert.Equal (3, UserPrefs.unlockLevelsArrays [0]);
 		Billing.testPays = true;
