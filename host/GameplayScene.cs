@@ -143,7 +143,7 @@ public static class GameplayScene
 		rcc.playerCar = bus.transform;
 		GameObject cam = Go("MainCamera", Go("CameraPivot", rig), true, "MainCamera");
 		cam.Add<Camera>();
-		cam.Add<ShakeCamera>().shake_intensity = 0;
+		cam.Add<ShakeCamera>();
 		Go("Rain", cam, false);
 		EVP.VehicleManager vm = Go("VehicleManager").Add<EVP.VehicleManager>();
 		vm.vehicles = new[] { rb };

@@ -452,6 +452,7 @@ public class HUDMenuEventListner : MonoBehaviour
         btnhazardOn.SetActive(WheelControllerGenericNew.curStatus.isHazard);
         btnhazardOff.SetActive(!WheelControllerGenericNew.curStatus.isHazard);
         hazard = WheelControllerGenericNew.curStatus.isHazard;
+        WheelControllerGenericNew.curStatus.indi = 0;
         if (leftindi)
         {
             leftindi = !leftindi;
@@ -672,9 +673,10 @@ public class HUDMenuEventListner : MonoBehaviour
 
     public void onClickFwdDrive()
     {
-        // Leaving reverse shifts to gear 1 only if reverse was active. Otherwise only the sprites
+        // Leaving reverse shifts to gear 1 only if reverse was selected. Otherwise only the sprites
         // change.
-        if (isReverse)
+        CancelInvoke("VerifyRWD");
+        if (isBackDrive)
         {
             isReverse = false;
             isBackDrive = false;
@@ -695,7 +697,8 @@ public class HUDMenuEventListner : MonoBehaviour
 		DBtn.spriteName = D_Of.spriteName;
 		RBtn.spriteName = R_On.spriteName;
 		RBtn.transform.parent.GetComponent<UIButton>().normalSprite = R_On.spriteName;
-		// The reverse state is re-applied 1.5 s later, repeating the same gear change and sprites.
+		// The reverse state is re-applied 1.5 s later, repeating the same gear change and sprites,
+		// unless forward drive is chosen first.
 		Invoke("VerifyRWD", 1.5f);
     }
 	private void VerifyRWD()
@@ -1298,8 +1301,7 @@ public class HUDMenuEventListner : MonoBehaviour
     }
     public void decreaseHeight()
     {
-        // Floor guard is on height. The distance and ratio decreases below check height too, not
-        // their own values.
+        // Floor guard is on height. The ratio decrease below checks height too, not its own value.
         if (cameraController.smoothFollow.height > 1.0f)
         {
             cameraController.smoothFollow.height -= 0.05f;
@@ -1314,7 +1316,7 @@ public class HUDMenuEventListner : MonoBehaviour
     }
     public void decreaseDistance()
     {
-        if (cameraController.smoothFollow.height > 1.0f)
+        if (cameraController.smoothFollow.distance > 1.0f)
         {
             cameraController.smoothFollow.distance -= 1;
             d.text = "" + cameraController.smoothFollow.distance;

@@ -124,9 +124,9 @@ public class LevelCompleteMenuLocalize : MonoBehaviour
         {
             totalCash.text = "0";
         }
-        // The unclamped sum is passed here, so a negative total goes to AddCoins as a negative
-        // amount while the label shows 0. Opening this screen twice would pay the reward twice.
-        SingeltonBase<GameManager>.Instance.AddCoins(CityBusLevelManager.instance.cityBusLevels[UserPrefs.currentLevel - 1].levelCompleteBonus + Constants.Totalfarevalue - Constants.Totaldeductionvalue);
+        // The total as shown is paid; a negative sum pays nothing. Opening this screen twice would
+        // pay the reward twice.
+        SingeltonBase<GameManager>.Instance.AddCoins(Mathf.Max(0, totalCashCalculated));
 
         UserPrefs.Save();
 

@@ -123,12 +123,15 @@ public class MapHandler : MonoBehaviour {
 	}
 
 	void RegularPlacement () {
-		// Only axes whose start lies outside the box are moved, onto the nearer edge.
+		// An axis whose start lies outside the box is moved onto the nearer edge, else back to its start.
 		if (Originalx > Upperx) {
 			transform.position = new Vector3(Upperx, transform.position.y, transform.position.z);
 		}
 		else if (Originalx < Lowerx) {
 			transform.position = new Vector3(Lowerx, transform.position.y, transform.position.z);
+		}
+		else {
+			transform.position = new Vector3(Originalx, transform.position.y, transform.position.z);
 		}
 
 		if (Origianlz > Upperz) {
@@ -136,6 +139,9 @@ public class MapHandler : MonoBehaviour {
 		}
 		else if (Origianlz < Lowerz) {
 			transform.position = new Vector3(transform.position.x, transform.position.y, Lowerz);
+		}
+		else {
+			transform.position = new Vector3(transform.position.x, transform.position.y, Origianlz);
 		}
 	}
 }

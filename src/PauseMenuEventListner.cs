@@ -20,7 +20,7 @@ public class PauseMenuEventListner : MonoBehaviour
 	{
 	
 		SingeltonBase<SubMenusManager>.Instance.DisableHud();
-		totalCash.text = "Total Cash : ";
+		totalCash.text = "Total Cash : " + UserPrefs.totalCoins;
 		SetSoundButtonState ();
 		InitializeControls ();
 	}

@@ -34,8 +34,8 @@ public class ScreenShot : MonoBehaviour {
 		byte[] bytes = texture.EncodeToPNG();
 		
 		// save the file
-		Directory.CreateDirectory(Application.dataPath + "Desktop");
-		File.WriteAllBytes(Application.dataPath + "Desktop/testscreen-"+count+".png", bytes);
+		Directory.CreateDirectory(Application.dataPath + "/Desktop");
+		File.WriteAllBytes(Application.dataPath + "/Desktop/testscreen-"+count+".png", bytes);
 		count++;
 		
 		// Destroy frees the texture's native memory, which garbage collection does not reclaim.

@@ -12,7 +12,7 @@ public class ShakeCamera : MonoBehaviour
     Quaternion originRotation;
     public float shake_decay;
     public bool isDriverViewCam = false;
-    public bool isShaked = false;
+    public bool isShaked = true;
 
     void LateUpdate()
     {

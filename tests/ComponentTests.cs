@@ -107,9 +107,8 @@ public class ComponentTests
 		Host.Do("wait 0.04");
 		Host.Do("key K");
 		Host.Do("wait 0.04");
-		byte[] png = File.ReadAllBytes(folder + "Desktop/testscreen-0.png");
-		Assert.True(File.Exists(folder + "Desktop/testscreen-1.png"));
-		Directory.Delete(folder + "Desktop", true);
+		byte[] png = File.ReadAllBytes(folder + "/Desktop/testscreen-0.png");
+		Assert.True(File.Exists(folder + "/Desktop/testscreen-1.png"));
 		Assert.Equal(new byte[] { 137, 80, 78, 71, 0, 0, 5, 0, 0, 0, 2, 208 }, png.Take(4).Concat(png.Skip(16).Take(8)));
 	}
 
@@ -132,6 +131,7 @@ public class ComponentTests
 	{
 		Level();
 		Transform cam = G("MainCamera").transform;
+		Assert.Equal(Quaternion.identity, cam.localRotation);
 		Host.Do("tap MainCamera Shake");
 		Assert.NotEqual(Quaternion.identity, cam.localRotation);
 		Host.Do("wait 0.2");
@@ -167,6 +167,11 @@ public class ComponentTests
 		Assert.All(people, p => Assert.Single(p.transform.Cast<Transform>(), t => t.name.StartsWith("Bag") && t.gameObject.activeSelf));
 		Host.Do("drive 0 450");
 		Assert.True(parked.activeSelf);
+		// The name tag is placed where its target is seen: x and y across the screen, z its distance.
+		Host.Do("wait 0.02");
+		Vector3 tag = G("StandNameTag").transform.position;
+		Assert.Equal(Camera.main.WorldToViewportPoint(G("CityBus").transform.position), tag);
+		Assert.True(tag.z > 1);
 	}
 
 	[Fact]

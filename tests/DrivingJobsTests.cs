@@ -163,17 +163,19 @@ public class DrivingJobsTests
 		Assert.Contains("\nDBtn [d-off]", s);
 		Assert.Contains("\nRBtn [r-on]", s);
 		Assert.Equal("r-on", hud.RBtn.transform.parent.GetComponent<UIButton>().normalSprite);
-		// Re-applied 1.5 s later, even over a D pressed meanwhile.
-		Do("tap HUD onClickFwdDrive");
+		// Re-applied 1.5 s later, unless D is pressed meanwhile.
+		Do("wait 1.5", "tap HUD onClickRwdDrive", "wait 1", "tap HUD onClickFwdDrive");
 		Assert.Equal(1, car.currentGear);
 		s = Do("wait 1.5");
-		Assert.Equal(-1, car.currentGear);
-		Assert.Contains("\nRBtn [r-on]", s);
+		Assert.Equal(1, car.currentGear);
+		Assert.Contains("\nRBtn [r-off]", s);
 		// Backing with the pedal, then D and the pedal drive forward again.
-		Do("tap HUD onPressAccelerateForward true", "wait 1", "tap HUD onReleaseAccelerateForward");
+		Do("tap HUD onClickRwdDrive", "tap HUD onPressAccelerateForward true", "wait 1", "tap HUD onReleaseAccelerateForward");
 		float z = Bus.position.z;
 		Assert.True(z < -1);
-		s = Do("tap HUD onClickFwdDrive", "tap HUD onPressAccelerateForward true", "wait 4");
+		Do("tap HUD onClickFwdDrive");
+		Assert.Equal(1, car.currentGear);
+		s = Do("tap HUD onPressAccelerateForward true", "wait 4");
 		Assert.Contains("\nDBtn [d-on]", s);
 		Assert.Contains("\nRBtn [r-off]", s);
 		Assert.True(Bus.position.z > z + 2);
@@ -276,6 +278,7 @@ public class DrivingJobsTests
 		Assert.Equal(1, Status.indi);
 		string s = Do("tap HUD onClickHazard");
 		Assert.True(Status.isHazard);
+		Assert.Equal(0, Status.indi);
 		Assert.Contains("\nbtnrightIndiOff", s);
 		// An indicator turns the hazards off; the next hazard press turns them on again.
 		s = Do("tap HUD onClickRightIndi", "tap HUD onClickHazard");

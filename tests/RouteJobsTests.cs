@@ -159,6 +159,8 @@ public class RouteJobsTests
 		Assert.Contains ("\nstop1Label \"Central\"\nstop2Label \"Market\"", Host.Do ("show"));
 		Assert.True (Vector3.Dot (arrow.forward, (Stand (1).transform.position - arrow.position).normalized) > 0.999f);
 		Assert.Equal (200, G ("StandMarker").transform.position.z);
+		// Back within the box, the fixed marker is back at its start.
+		Assert.Equal (150, G ("SignalMarker").transform.position.z, 3);
 	}
 
 	[Fact]

@@ -88,6 +88,7 @@ public class ScreenJobsTests
 		Constants.Totaldeductionvalue = 700;
 		string done = Do("open MenusNew/LEVELCOMPLETE", "show");
 		Assert.Contains("\ntimeBonusCash \"100\"\npenalties \"700\"\ntotalCash \"0\"", done);
+		Assert.Equal(1000, UserPrefs.totalCoins);
 		Assert.Contains("\nStar1Filled [star]", done);
 		Assert.DoesNotContain("Star2Filled", done);
 	}
@@ -96,9 +97,11 @@ public class ScreenJobsTests
 	public void NextAfterLevel16GoesToEpisode2Level1()
 	{
 		Start();
-		UserPrefs.currentLevel = 16;
+		UserPrefs.currentLevel = UserPrefs.unlockLevelsArrays[0] = 16;
 		Do("open MenusNew/Loading", "wait 10", "tap CityBusLevelManager LevelComplete", "wait 1.2");
 		string done = Do("show");
+		// The newest level of the episode done, the next episode opens.
+		Assert.True(UserPrefs.episodeUnlockArray[1] && UserPrefs.isNewEpisodeUnlocked);
 		Assert.Contains("\nlevelCompleteCash \"2000\"", done);
 		Assert.Contains("\nhomebtn2\nrestartbtn2\n", done);
 		Assert.DoesNotContain("nextBtn", done);

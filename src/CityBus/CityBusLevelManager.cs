@@ -94,7 +94,7 @@ namespace CityBus{
 			if(UserPrefs.currentLevel==UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]) {						
 				if(UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]+1<=16) 	{
 					UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]++;			
-				}else if(UserPrefs.currentEpisode<1) {
+				}else if(UserPrefs.currentEpisode<UserPrefs.episodeUnlockArray.Length) {
 					UserPrefs.currentEpisode ++;
 					UserPrefs.episodeUnlockArray[UserPrefs.currentEpisode-1]=true;
 					UserPrefs.isNewEpisodeUnlocked=true;						

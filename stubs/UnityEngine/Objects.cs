@@ -123,6 +123,7 @@ namespace UnityEngine
 			return Loop.Start(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null), methodName);
 		}
 		public void Invoke(string methodName, float time) => Loop.invs.Add(new Loop.Inv { mb = this, m = methodName, t = Loop.time + time });
+		public void CancelInvoke(string methodName) => Loop.invs.RemoveAll(i => i.mb == this && i.m == methodName);
 	}
 
 	public class YieldInstruction { }
