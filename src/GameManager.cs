@@ -81,12 +81,12 @@ public class GameManager : SingeltonBase<GameManager>
 	}
 
 	/// <summary>
-	/// The level that ran out goes on with t units left on the fuel timer.
+	/// The level that ran out goes on with timeLeft units left on the fuel timer.
 	/// </summary>
-	public void AddTime (int t)
+	public void AddTime (int timeLeft)
 	{
 		CityBusLevelManager.instance.Revive ();
-		BusConductor.instance.hud.fuelTime.timePassed = CityBusLevelManager.instance.currentLevel.totalTimeAllowed - t;
+		BusConductor.instance.hud.fuelTime.timePassed = CityBusLevelManager.instance.currentLevel.totalTimeAllowed - timeLeft;
 	}
 
 	/// <summary>

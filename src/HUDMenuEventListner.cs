@@ -46,7 +46,7 @@ public class HUDMenuEventListner : MonoBehaviour
 
     public static bool isTutorialShown = true;
     bool soundChanged;
-    bool on;
+    bool hazardon;
     bool lefton;
     bool righton;
     bool invalidindi;
@@ -836,9 +836,9 @@ public class HUDMenuEventListner : MonoBehaviour
         yield return new WaitForSeconds(1f);
         if (WheelControllerGenericNew.curStatus.isHazard)
         {
-            on = !on;
-            btnhazardOn.SetActive(on);
-            btnhazardOff.SetActive(!on);
+            hazardon = !hazardon;
+            btnhazardOn.SetActive(hazardon);
+            btnhazardOff.SetActive(!hazardon);
             StartCoroutine(hazardson());
         }
     }

@@ -59,12 +59,10 @@ public class LevelSelectionMenuManager : MonoBehaviour {
 		
 		// Opens the panel holding the highest unlocked level, eight levels per panel: 9 unlocked
 		// gives (9-1)/8 = panel 1.
-		int tempPanel = (UserPrefs.unlockLevelsArrays[0]-1)/levelsPerPanel;
-		
-		currentPanel = tempPanel;
+		currentPanel = (UserPrefs.unlockLevelsArrays[0]-1)/levelsPerPanel;
 		for(int i = 0; i < panels.Length; i++)
 		{
-			if(i == tempPanel)
+			if(i == currentPanel)
 			{
 				panels[i].SetActive(true);
 			}

@@ -15,7 +15,7 @@ public class MapHandler : MonoBehaviour {
 	float Upperz;
 	float Lowerz;
 	float Originalx;
-	float Origianlz;
+	float Originalz;
 
 	// Use this for initialization
 	void Start () {
@@ -27,7 +27,7 @@ public class MapHandler : MonoBehaviour {
 			// Markers also record their starting x/z, which RegularPlacement compares against.
 			StartCoroutine (FindTargetWithDelay ());
 			Originalx = transform.position.x;
-			Origianlz = transform.position.z;
+			Originalz = transform.position.z;
 
 			// Retries every 0.2 s until an object tagged MapCamera exists.
 			Invoke ("AssignMapCamera", 0.5f);
@@ -51,15 +51,15 @@ public class MapHandler : MonoBehaviour {
 	/// </summary>
 	IEnumerator FindTargetWithDelay () {
 		yield return new WaitForSeconds (0.5f);
-		GameObject temp = GameObject.FindWithTag ("CityBus");
-		if (temp != null) {
+		GameObject bus = GameObject.FindWithTag ("CityBus");
+		if (bus != null) {
 
-			target = temp.transform;
+			target = bus.transform;
 			while (target.parent != null && target.parent.CompareTag ("CityBus")) {
 				target = target.parent;
 			}
 		}
-		if (temp == null) {
+		if (bus == null) {
 			StartCoroutine (FindTargetWithDelay ());
 		}
 	}
@@ -72,9 +72,9 @@ public class MapHandler : MonoBehaviour {
 		// OnEnable runs before Start, so Player2 is the target only until FindTargetWithDelay
 		// finds a CityBus.
 		if (isCamera) {
-			GameObject temp = GameObject.FindGameObjectWithTag ("Player2");
-			if (temp != null) {
-				target = temp.transform;
+			GameObject player = GameObject.FindGameObjectWithTag ("Player2");
+			if (player != null) {
+				target = player.transform;
 			}
 		}
 	}
@@ -134,14 +134,14 @@ public class MapHandler : MonoBehaviour {
 			transform.position = new Vector3(Originalx, transform.position.y, transform.position.z);
 		}
 
-		if (Origianlz > Upperz) {
+		if (Originalz > Upperz) {
 			transform.position = new Vector3(transform.position.x, transform.position.y, Upperz);
 		}
-		else if (Origianlz < Lowerz) {
+		else if (Originalz < Lowerz) {
 			transform.position = new Vector3(transform.position.x, transform.position.y, Lowerz);
 		}
 		else {
-			transform.position = new Vector3(transform.position.x, transform.position.y, Origianlz);
+			transform.position = new Vector3(transform.position.x, transform.position.y, Originalz);
 		}
 	}
 }

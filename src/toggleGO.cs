@@ -8,9 +8,9 @@ public class ToggleGO : MonoBehaviour {
 	
 	}
 
-	void OnTriggerEnter (Collider collisionInfo) {
+	void OnTriggerEnter (Collider other) {
 		// Checks the entering collider's own tag, not its root, and never deactivates the objects.
-		if (collisionInfo.gameObject.tag.Equals ("Player2")) {
+		if (other.gameObject.tag.Equals ("Player2")) {
 			foreach (GameObject go in objects) {
 				go.SetActive (true);
 			}

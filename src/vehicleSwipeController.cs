@@ -15,8 +15,8 @@ public class VehicleSwipeController : MonoBehaviour
     private bool isLeft, isUp, verticalMov;
     private float turnSpeed = 1f;
     private float turnSpeedDivider = 2f;
-    private float camMaxHeight = 6.4f;
-    private float camMinHeight = 0.5f;
+    private float camMaxPitch = 6.4f;
+    private float camMinPitch = 0.5f;
 
     /// <summary>
     /// In screen pixels.
@@ -94,9 +94,9 @@ public class VehicleSwipeController : MonoBehaviour
                                 // eulerAngles.x reads 0 to 360; pitch grows while it reads up to
                                 // 6.4, and readings above 355 are small negative pitches, e.g. -2°
                                 // reads 358.
-                                if (maincamera.eulerAngles.x >= (camMinHeight - 1f))
+                                if (maincamera.eulerAngles.x >= (camMinPitch - 1f))
                                 {
-                                    if (maincamera.eulerAngles.x <= camMaxHeight)
+                                    if (maincamera.eulerAngles.x <= camMaxPitch)
                                     {
 
                                         // 1 / 2 gives 0.5° per second.
@@ -125,9 +125,9 @@ public class VehicleSwipeController : MonoBehaviour
                                 isUp = false;
                                 verticalMov = true;
                                 // Pitch shrinks while it reads between 0.5 and 11.4.
-                                if (maincamera.eulerAngles.x >= camMinHeight)
+                                if (maincamera.eulerAngles.x >= camMinPitch)
                                 {
-                                    if (maincamera.eulerAngles.x <= (camMaxHeight + 5))
+                                    if (maincamera.eulerAngles.x <= (camMaxPitch + 5))
                                     {
 
                                         maincamera.Rotate(Vector3.left, (((turnSpeed / turnSpeedDivider) * Time.deltaTime)));
@@ -159,9 +159,9 @@ public class VehicleSwipeController : MonoBehaviour
                                 ObjectToMove.Rotate(Vector3.up, (((turnSpeed / (turnSpeedDivider * 5)) + rotationTime) * Time.deltaTime));
 
 
-                                if (maincamera.eulerAngles.x >= (camMinHeight - 1f))
+                                if (maincamera.eulerAngles.x >= (camMinPitch - 1f))
                                 {
-                                    if (maincamera.eulerAngles.x <= camMaxHeight)
+                                    if (maincamera.eulerAngles.x <= camMaxPitch)
                                     {
                                         maincamera.Rotate(Vector3.right, (((turnSpeed / turnSpeedDivider) * Time.deltaTime)));
                                         return;
@@ -186,9 +186,9 @@ public class VehicleSwipeController : MonoBehaviour
                                 ObjectToMove.Rotate(Vector3.up, (((turnSpeed / (turnSpeedDivider * 2)) + rotationTime) * Time.deltaTime));
 
 
-                                if (maincamera.eulerAngles.x >= camMinHeight)
+                                if (maincamera.eulerAngles.x >= camMinPitch)
                                 {
-                                    if (maincamera.eulerAngles.x <= (camMaxHeight + 5))
+                                    if (maincamera.eulerAngles.x <= (camMaxPitch + 5))
                                     {
                                         maincamera.Rotate(Vector3.left, (((turnSpeed / turnSpeedDivider) * Time.deltaTime)));
                                     }
@@ -216,9 +216,9 @@ public class VehicleSwipeController : MonoBehaviour
                                 ObjectToMove.Rotate(Vector3.down, (((turnSpeed / (turnSpeedDivider * 2)) + rotationTime) * Time.deltaTime));
 
 
-                                if (maincamera.eulerAngles.x >= (camMinHeight - 1f))
+                                if (maincamera.eulerAngles.x >= (camMinPitch - 1f))
                                 {
-                                    if (maincamera.eulerAngles.x <= camMaxHeight)
+                                    if (maincamera.eulerAngles.x <= camMaxPitch)
                                     {
                                         maincamera.Rotate(Vector3.right, (((turnSpeed / turnSpeedDivider) * Time.deltaTime)));
                                         return;
@@ -244,9 +244,9 @@ public class VehicleSwipeController : MonoBehaviour
                                 ObjectToMove.Rotate(Vector3.down, (((turnSpeed / (turnSpeedDivider * 2)) + rotationTime) * Time.deltaTime));
 
 
-                                if (maincamera.eulerAngles.x >= camMinHeight)
+                                if (maincamera.eulerAngles.x >= camMinPitch)
                                 {
-                                    if (maincamera.eulerAngles.x <= (camMaxHeight + 5))
+                                    if (maincamera.eulerAngles.x <= (camMaxPitch + 5))
                                     {
                                         maincamera.Rotate(Vector3.left, (((turnSpeed / turnSpeedDivider) * Time.deltaTime)));
                                     }

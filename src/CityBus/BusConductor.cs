@@ -11,7 +11,7 @@ public class BusConductor : MonoBehaviour
 	public static BusConductor instance;
 
 	public DoorHandler doorHandler;
-	private Transform PreviousBusTransform;
+	private Transform previousCameraRigTransform;
 	public TweenPosition BusStructure;
 
 	private Vector3 StartPos;
@@ -183,17 +183,17 @@ public class BusConductor : MonoBehaviour
 			Camera.main.transform.parent.parent.GetComponent<RCC_Camera> ().enabled = false;
 			// Holds a reference to the camera rig transform, not a copy, so the rig and this field
 			// are the same object.
-			PreviousBusTransform = Camera.main.transform.parent.parent.transform;
-			var cameraStateIndex = CityBusLevelManager.instance.currentActiveStandIndex;
+			previousCameraRigTransform = Camera.main.transform.parent.parent.transform;
+			var activeStandIndex = CityBusLevelManager.instance.currentActiveStandIndex;
 			// Turns the position in the route into a stand index, as IsBusStandingOnActiveBusStand
 			// does.
-			cameraStateIndex = CityBusLevelManager.instance.currentLevel.activeStands [cameraStateIndex].stand;
-			var NextCamTransform = CityBusStandsManager.instance.cityBusStands [cameraStateIndex].cameraPosTransform;
+			activeStandIndex = CityBusLevelManager.instance.currentLevel.activeStands [activeStandIndex].stand;
+			var NextCamTransform = CityBusStandsManager.instance.cityBusStands [activeStandIndex].cameraPosTransform;
 			Camera.main.transform.parent.parent.position = NextCamTransform.position;
 			Camera.main.transform.parent.parent.rotation = NextCamTransform.rotation;
 		} else {
-			Camera.main.transform.parent.parent.position = PreviousBusTransform.position;
-			Camera.main.transform.parent.parent.rotation = PreviousBusTransform.rotation;
+			Camera.main.transform.parent.parent.position = previousCameraRigTransform.position;
+			Camera.main.transform.parent.parent.rotation = previousCameraRigTransform.rotation;
 			Camera.main.transform.parent.parent.GetComponent<RCC_Camera> ().enabled = true;
 		}
 

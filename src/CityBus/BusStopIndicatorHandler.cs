@@ -31,7 +31,7 @@ public class BusStopIndicatorHandler : MonoBehaviour
 	IEnumerator Indication ()
 	{
 		int currentIndex = 0;
-		int totalIndex = busStopDots.Length;
+		int dotCount = busStopDots.Length;
 
 		while (true) {
 			ResetColor ();
@@ -41,7 +41,7 @@ public class BusStopIndicatorHandler : MonoBehaviour
 					busStopDots [currentIndex].color = indicationColor;
 					currentIndex += 1;
 					// With 4 dots the index runs 0,1,2,3,0. No dots would divide by zero here.
-					currentIndex %= totalIndex;
+					currentIndex %= dotCount;
 				}
 				break;
 			case BusStopIndicationState.Stop1:

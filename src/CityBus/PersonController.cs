@@ -116,13 +116,13 @@ namespace CityBus
 
             // First get hold of the path to the seat, and then move on the Path
             // Store the person's current position
-            Vector3 tempVec = transform.position;
+            Vector3 originalPosition = transform.position;
             // Transfer the person position to the bus stand seat
             transform.position = busStandSeat.transform.position;
             // Now calculate a path from the seat
             pathToBus = busConductor.busController.GetPathForPassenger(this);
             // Now reset the person position
-            transform.position = tempVec;
+            transform.position = originalPosition;
 
             // Reverse the path so that it ends at the bus stand seat
             if (pathToBus.Length == 1)
@@ -347,13 +347,13 @@ namespace CityBus
 
             // First get hold of the path to the seat, and then move on the Path
             // Store the person's current position
-            Vector3 tempVec = transform.position;
+            Vector3 originalPosition = transform.position;
             // Transfer the person position to the bus stand seat
             transform.position = busStandSeat.transform.position;
             // Now calculate a path from the seat
             pathToBus = busConductor.busController.GetPathForPassenger(this);
             // Now reset the person position
-            transform.position = tempVec;
+            transform.position = originalPosition;
 
 		    // Reverse the path so that it ends at the bus stand seat
 		    if (pathToBus.Length == 1)
