@@ -962,7 +962,7 @@ public class HUDMenuEventListner : MonoBehaviour
 
     void ini_Status()
     {
-        org = new Vector3(msgPanel.transform.localPosition.x, msgPanel.transform.localPosition.y, msgPanel.transform.localPosition.z);
+        org = msgPanel.transform.localPosition;
         leftindi = false;
         rightindi = false;
         if (!msgPanel.gameObject.activeSelf)

@@ -118,7 +118,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour
         int totalCashCalculated = CityBusLevelManager.instance.cityBusLevels[UserPrefs.currentLevel - 1].levelCompleteBonus + Constants.Totalfarevalue - Constants.Totaldeductionvalue;
         if (totalCashCalculated > 0)
         {
-            totalCash.text = string.Empty + (CityBusLevelManager.instance.cityBusLevels[UserPrefs.currentLevel - 1].levelCompleteBonus + Constants.Totalfarevalue - Constants.Totaldeductionvalue);
+            totalCash.text = string.Empty + totalCashCalculated;
         }
         else
         {
@@ -190,7 +190,6 @@ public class LevelCompleteMenuLocalize : MonoBehaviour
 
     void setEpisodeMessage()
     {
-        string msg = string.Empty;
 
     }
 

@@ -95,9 +95,6 @@ public class MapHandler : MonoBehaviour {
 			else {
 				// Markers are placed only once both the bus and the map camera have been found.
 				if (mapCamera) {
-					Vector3 cornerClamps = new Vector3 (mapCamera.transform.position.x + mapCamera.orthographicSize, 
-					                                    mapCamera.transform.localPosition.y, 
-					                                    mapCamera.transform.position.z + mapCamera.orthographicSize);
 					// Box is the orthographic half-size inset by 50; e.g. size 200 at x 1000 gives
 					// 850 to 1150.
 					Upperx = mapCamera.transform.position.x + (mapCamera.orthographicSize - 50);

@@ -12,7 +12,6 @@ public class UIToWorldSpace : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Viewport coordinates run 0 to 1 across the screen, with z as distance from the camera.
-		Vector3 point = Camera.main.WorldToViewportPoint (target.position);
-		transform.position = point;
+		transform.position = Camera.main.WorldToViewportPoint (target.position);
 	}
 }

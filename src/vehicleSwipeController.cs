@@ -68,7 +68,7 @@ public class VehicleSwipeController : MonoBehaviour
 
                             // Measured from the press point, not the last frame, so holding still
                             // after a drag keeps turning.
-                            _currentSwipe = new Vector2(_secondPressPos.x - _firstPressPos.x, _secondPressPos.y - _firstPressPos.y);
+                            _currentSwipe = _secondPressPos - _firstPressPos;
 
                             // A short drag returns before the coast-down, pausing it for that
                             // frame.

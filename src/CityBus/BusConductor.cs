@@ -183,7 +183,7 @@ public class BusConductor : MonoBehaviour
 			Camera.main.transform.parent.parent.GetComponent<RCC_Camera> ().enabled = false;
 			// Holds a reference to the camera rig transform, not a copy, so the rig and this field
 			// are the same object.
-			previousCameraRigTransform = Camera.main.transform.parent.parent.transform;
+			previousCameraRigTransform = Camera.main.transform.parent.parent;
 			var activeStandIndex = CityBusLevelManager.instance.currentActiveStandIndex;
 			// Turns the position in the route into a stand index, as IsBusStandingOnActiveBusStand
 			// does.
@@ -276,10 +276,7 @@ public class BusConductor : MonoBehaviour
 
 	void MakeACallToLeaveBus ()
 	{
-		// Computes a squared call distance that is not used here; every rider seated on the bus
-		// is queued when any arrivals are due.
-		var callDistance = CityConstants.callDistance_BusConductor;
-		callDistance *= callDistance;
+		// Every rider seated on the bus is queued when any arrivals are due.
 		var noOfPassengersToArrive = CityBusLevelManager.instance.GetNoOfPassengersToArrive ();
 		for (int i = 0; i < allPersons.Count; i++) {
 			if (noOfPassengersToArrive > 0 && allPersons [i].passengerStatus == PassengerStatus.SittingOnSeat) {
@@ -295,8 +292,7 @@ public class BusConductor : MonoBehaviour
 	IEnumerator RoutineToManagePersonOnBus ()
 	{
 		yield return new WaitForSeconds (1.5f);
-		var noOfPassengersToDepart = 0;
-		noOfPassengersToDepart = CityBusLevelManager.instance.GetNoOfPassengersToDepart ();
+		var noOfPassengersToDepart = CityBusLevelManager.instance.GetNoOfPassengersToDepart ();
 		yield return null;
 		yield return new WaitForSeconds (0.1f);
 

@@ -49,7 +49,7 @@ namespace CityBus{
 		public Vector3 [] GetPathForPassenger (PersonController passenger)
 		{
 			for (int i = 0; i < busOuterRaycastedGroundPositions.Length; i++) {
-				if (Vector3.Dot (busOuterTransforms [i].forward, (passenger.transform.position - busOuterTransforms [i].transform.position).normalized) > 0) {
+				if (Vector3.Dot (busOuterTransforms [i].forward, (passenger.transform.position - busOuterTransforms [i].position).normalized) > 0) {
 					switch (i) {
 					case 0:
 						return new Vector3 []{ busOuterRaycastedGroundPositions [0], busOuterRaycastedGroundPositions [4] };					

@@ -55,7 +55,7 @@ namespace CityBus
 
 		public PersonController SpawnNewPerson (Transform seat)
 		{
-			return ((GameObject)Instantiate (personPrefab, seat.position, seat.rotation)).GetComponent<PersonController> ();
+			return Instantiate (personPrefab, seat.position, seat.rotation).GetComponent<PersonController> ();
 		}
 
 		public void CrashSpark (Vector3 point)
